@@ -1,0 +1,11 @@
+namespace Telbebex.Common
+{
+    /// <summary>
+    /// Enumerator Enabled Disabled
+    /// </summary>
+    public enum PermisionType
+    {
+        Enabled,
+        Disabled
+    }
+}

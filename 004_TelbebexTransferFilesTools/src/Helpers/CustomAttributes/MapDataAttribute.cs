@@ -1,0 +1,9 @@
+using System;
+
+namespace Telbebex.TransferFiles.Tools.Helpers.CustomAttributes
+{
+    public class MapDataAttribute : Attribute
+    {
+        public MapDataAttribute() { }
+    }
+}

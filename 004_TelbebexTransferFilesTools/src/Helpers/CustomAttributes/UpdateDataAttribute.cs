@@ -1,0 +1,9 @@
+using System;
+
+namespace Telbebex.TransferFiles.Tools.Helpers.CustomAttributes
+{
+    public class UpdateDataAttribute : Attribute
+    {
+        public UpdateDataAttribute() { }
+    }
+}

@@ -1,0 +1,12 @@
+using Newtonsoft.Json;
+
+namespace Telbebex.TransferFiles.Tools.Models.Iris
+{
+    public class TransactionAmountDTO
+    {
+        [JsonProperty("amount")]
+        public decimal Amount { get; set; }
+        [JsonProperty("currency")]
+        public string Currency { get; set; }
+    }
+}
