@@ -1,0 +1,13 @@
+namespace Telbebex.Framework.Core.Common
+{
+    /// <summary>
+    /// The keys of the local configuration.
+    /// </summary>
+    public class ConfigurationKeyBase
+    {
+        public const string Server = "Server";
+        public const string Catalog = "Catalog";
+        public const string UserName = "UserName";
+        public const string Password = "Password";
+    }
+}
