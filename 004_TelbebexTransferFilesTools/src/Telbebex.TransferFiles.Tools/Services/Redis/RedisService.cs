@@ -95,7 +95,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Redis
                     }
 
                     // Publish added event
-                    tasks.Add(batch.PublishAsync(RedisChannel.Literal(typeof(T).Name.ToLowerInvariant() + ":added"), json));
+                    tasks.Add(batch.PublishAsync(RedisChannel.Literal(_redisKeyPrefix + ":added"), json));
                 }
             }
 

@@ -12,7 +12,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Data
             if (!ignoreType && oldObject.GetType() != newObject.GetType())
             {
                 if (
-                        oldObject is IProxyTargetAccessor proxy && proxy.GetType().BaseType != newObject.GetType()
+                        oldObject is not IProxyTargetAccessor proxy || proxy.GetType().BaseType != newObject.GetType()
                     )
                 {
                     return;
