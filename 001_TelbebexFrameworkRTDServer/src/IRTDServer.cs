@@ -3,7 +3,7 @@ namespace Microsoft.Office.Interop.Excel
     using System;
     using System.Runtime.InteropServices;
 
-    [Guid("EC0E6191-DB51-11D3-8F3E-00C04F3651B8"), TypeIdentifier]
+    [Guid("EC0E6191-DB51-11D3-8F3E-00C04F3651B8")]
     [ComImport]
     public interface IRtdServer
     {
@@ -22,7 +22,7 @@ namespace Microsoft.Office.Interop.Excel
         void ServerTerminate();
     }
 
-    [Guid("A43788C1-D91B-11D3-8F39-00C04F3651B8"), TypeIdentifier]
+    [Guid("A43788C1-D91B-11D3-8F39-00C04F3651B8")]
     [ComImport]
     public interface IRTDUpdateEvent
     {

@@ -53,7 +53,7 @@ namespace Telbebex.Framework.RTDServer
             foreach (CellData cd in cells.Values)
             {
                 Parents.SetValue(cd.TopicID, 0, i);
-                Parents.SetValue(parser.ExecuteQuery(cd.Parameters), 1, i);
+                Parents.SetValue(ExecuteCommand(cd.Parameters), 1, i);
                 i++;
             }
             TopicCount = cells.Count;
