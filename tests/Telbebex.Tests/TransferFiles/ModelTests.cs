@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using Telbebex.TransferFiles.Tools.Helpers;
 using Telbebex.TransferFiles.Tools.Models.Documents;
 using Telbebex.TransferFiles.Tools.Models.Partners;
@@ -13,7 +14,7 @@ namespace Telbebex.Tests.TransferFiles
     public class ModelTests
     {
         [Fact]
-        public void ServiceDocumentsSurviveTheTransferDataXmlRoundTrip()
+        public async Task ServiceDocumentsSurviveTheTransferDataXmlRoundTrip()
         {
             var document = new ServiceDocument
             {
@@ -28,7 +29,7 @@ namespace Telbebex.Tests.TransferFiles
 
             string xml = Documents.Serialize(new List<ServiceDocument> { document });
             // the XML travels as an HTTP body, whose reader drops the byte order mark that Serialize writes
-            string received = new StringContent(xml, Encoding.UTF8, "application/xml").ReadAsStringAsync().Result;
+            string received = await new StringContent(xml, Encoding.UTF8, "application/xml").ReadAsStringAsync();
             ServiceDocument back = Assert.Single(Documents.Deserialize(received));
 
             Assert.Contains("<ServiceDocuments>", xml);
