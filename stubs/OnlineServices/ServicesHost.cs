@@ -40,6 +40,7 @@ namespace Telbebex.OnlineServices
 
             var app = builder.Build();
             app.MapControllers();
+            app.MapHub<AccountsHub>("/hubs/accounts");
             return app;
         }
     }
