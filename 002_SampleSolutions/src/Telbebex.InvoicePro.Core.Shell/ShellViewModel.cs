@@ -18,7 +18,7 @@ namespace Telbebex.InvoicePro.Core.Shell
     using Telbebex.InvoicePro.Core.Interfaces.Services;
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Presentation.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
   public class ShellViewModel : BasePageViewModel, IMainWindowService
     {

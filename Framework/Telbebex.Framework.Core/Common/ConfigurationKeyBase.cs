@@ -9,5 +9,7 @@ namespace Telbebex.Framework.Core.Common
         public const string Catalog = "Catalog";
         public const string UserName = "UserName";
         public const string Password = "Password";
+        public const string IsCheckForUpdate = "IsCheckForUpdate";
+        public const string LastCheckForUpdateDate = "LastCheckForUpdateDate";
     }
 }

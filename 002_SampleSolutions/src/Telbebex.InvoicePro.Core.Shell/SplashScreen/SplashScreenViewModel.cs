@@ -3,11 +3,11 @@ namespace Telbebex.InvoicePro.Core.Shell.SplashScreen
     using Telbebex.Framework.Core.Events;
     using Telbebex.Framework.Core.Interfaces.UI;
     using Telbebex.Framework.Core.Models;
-    using Telbebex.Framework.Core.Services.Enums;
+    using Telbebex.Framework.Core.Services;
     using Telbebex.Framework.Core.ViewModels;
     using Telbebex.Framework.Translation;
     using Microsoft.Practices.Composite.Presentation.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System;
     using System.Reflection;
     using System.Security.Policy;
@@ -104,7 +104,7 @@ namespace Telbebex.InvoicePro.Core.Shell.SplashScreen
         /// <value>
         /// The container.
         /// </value>
-        public Microsoft.Practices.Unity.IUnityContainer Container
+        public Unity.IUnityContainer Container
         {
             get
             {

@@ -1,6 +1,6 @@
 namespace Telbebex.Framework.DataExchange
 {
-    using Telbebex.Unity;
+    using Unity;
     using Microsoft.Practices.Composite.Modularity;
 
     /// <summary>

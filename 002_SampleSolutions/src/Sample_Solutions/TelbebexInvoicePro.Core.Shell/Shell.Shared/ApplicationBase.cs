@@ -20,7 +20,7 @@ using Telbebex.Framework.Core.Events;
 using Telbebex.InvoicePro.Core.Shell.SplashScreen;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ComponentModel;
 
 namespace Telbebex.InvoicePro.Core.Shell

@@ -3,7 +3,7 @@ using Telbebex.Framework.Core.Interfaces.Services;
 using Telbebex.Framework.Core.Interfaces.UI;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.UnityExtensions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 
 namespace Telbebex.InvoicePro.Core.Shell

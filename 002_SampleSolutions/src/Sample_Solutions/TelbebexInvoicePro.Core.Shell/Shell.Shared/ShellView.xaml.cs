@@ -7,7 +7,7 @@ using Telbebex.Framework.Core.Interfaces.DatabaseServices;
 using Telbebex.Framework.Core.Interfaces.Services;
 using Telbebex.Framework.Translation;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;

@@ -10,14 +10,14 @@ namespace Telbebex.Framework.DataExchange.Services
     using System.Windows;
     using System.Windows.Forms;
 
-    using Telbebex.Core.Infrastructure;
-    using Telbebex.Core.Services;
+    using Telbebex.Framework.Translation;
+    using Telbebex.Framework.Core.Services;
     using Telbebex.Framework.Core.Interfaces.Services;
     using Telbebex.Framework.DataExchange.Helpers;
     using Telbebex.Framework.DataExchange.Helpers.Enums;
     using Telbebex.Framework.DataExchange.Helpers.Extentions;
 
-    using Telbebex.Unity;
+    using Unity;
 
     using Interop.xlsgen;
 

@@ -90,4 +90,18 @@ namespace Interop.xlsgen
         [MethodImpl(MethodImplOptions.InternalCall), DispId(89)]
         IXlsWorksheet AddWorksheetAfter([MarshalAs(UnmanagedType.BStr), In] string Name);
     }
+
+    // The two declarations below were missing; their IIDs are not known here: take them from xlsgen's type library.
+    [ComImport, Guid("0E6F91EB-3EF1-48F4-AEC8-7B9C8F247DAF"), TypeIdentifier]
+    public interface IXlsMergedCells
+    {
+    }
+
+    [ComImport, Guid("3B6A2F1D-4C1E-4F6B-9A57-2D8C0E5B7A41"), CoClass(typeof(object)), TypeIdentifier]
+    public interface CoXlsEngine
+    {
+        [return: MarshalAs(UnmanagedType.Interface)]
+        [DispId(1), MethodImpl(MethodImplOptions.InternalCall)]
+        IXlsWorkbook New([MarshalAs(UnmanagedType.BStr), In] string excelfilename);
+    }
 }

@@ -5,7 +5,7 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
     using System.Collections.Generic;
     using System.Linq;
 
-    using Telbebex.Core.Infrastructure;
+    using Telbebex.Framework.Translation;
     using Telbebex.Framework.DataExchange.Helpers.Enums;
 
     using Interop.xlsgen;
@@ -193,7 +193,7 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
                             continue;
                         }
 
-                        var obj = row.ItemArray[column.Index - fromColumn];
+                        var obj = row[column.Name];
                         switch (column.Type)
                         {
                             case ExcelExportColumnType.Integer:
@@ -251,7 +251,7 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
         {
             if (column.Type == ExcelExportColumnType.RecordNumber)
             {
-                sheet[rowIndex, columnIndex] = (rowIndex - fromRow + 2).ToString();
+                sheet[rowIndex, columnIndex] = (rowIndex - fromRow + 1).ToString();
                 return;
             }
 
