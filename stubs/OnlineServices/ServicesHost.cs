@@ -40,6 +40,8 @@ namespace Telbebex.OnlineServices
 
             var app = builder.Build();
             app.MapControllers();
+            app.MapHub<Hubs.CompanyHub>("/companyhub").RequireHost("*:" + Bundle);
+            app.MapHub<Hubs.FileHub>("/filehub").RequireHost("*:" + DocumentsExchange);
             return app;
         }
     }
