@@ -14,11 +14,6 @@ namespace Telbebex.OnlineServices
         public HashSet<string> TransferFilesUsers { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
-        /// "email/EIK" of the users with Iris enabled for a company: the Iris part of the stand-in fills it when it enables one.
-        /// </summary>
-        public HashSet<string> IrisEnabled { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-
-        /// <summary>
         /// The user's id, given on first use.
         /// </summary>
         public Guid Id(string email)

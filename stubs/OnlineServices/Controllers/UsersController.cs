@@ -153,7 +153,7 @@ namespace Telbebex.OnlineServices.Controllers
             {
                 var user = this.Caller();
                 var company = this.store.Company(Request);
-                return user != null && company != null && this.store.Of<UsersState>().IrisEnabled.Contains(user.Email + "/" + company.Bulstat) ? Ok() : NotFound();
+                return user != null && company != null && this.store.Of<IrisState>().User(user.Email, company.Bulstat)?.IsEnabled == true ? Ok() : NotFound();
             }
         }
 

@@ -123,6 +123,7 @@ namespace Telbebex.Tests.OnlineServices
             Assert.True((await IrisUsers.SignUp(email, P, signup)).IsSuccessStatusCode);
             Assert.Equal(HttpStatusCode.Conflict, (await IrisUsers.SignUp(email, P, signup)).StatusCode);
             Assert.True(await IrisUsers.IsUserIdentified(email, P, eik) && await IrisUsers.IsUserEnabled(email, P, eik));
+            Assert.True(await Users.IsIrisEnabled(email, eik));
             Assert.False(await IrisUsers.DoesUserHaveIrisRegistration(email, "wrong", eik));
 
             Assert.False(await IrisUsers.DoesUserHaveIrisRegistration(email, P, "201000006"));
