@@ -75,12 +75,7 @@ namespace Telbebex.OnlineServices
         /// <summary>
         /// The registered user whose e-mail and password the request's Basic header carries (null for anyone else).
         /// </summary>
-        public static StoredUser Caller(Store store, HttpRequest request)
-        {
-            var (email, password) = Store.Credentials(request);
-            var user = store.User(email);
-            return user != null && user.Password == password ? user : null;
-        }
+        public static StoredUser Caller(Store store, HttpRequest request) => Store.Credentials(request).Password != null ? store.Caller(request) : null;
 
         private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
     }

@@ -58,6 +58,16 @@ namespace Telbebex.OnlineServices
 
         public StoredUser User(string email) => email != null && this.Users.TryGetValue(email, out var user) ? user : null;
 
+        /// <summary>
+        /// The registered user of the request's Basic header, whose password matches when one is sent.
+        /// </summary>
+        public StoredUser Caller(HttpRequest request)
+        {
+            var (email, password) = Credentials(request);
+            var user = this.User(email);
+            return user != null && (password == null || password == user.Password) ? user : null;
+        }
+
         public StoredCompany Company(int id) => this.Companies.FirstOrDefault(c => c.Id == id);
 
         public StoredCompany Company(string eik) => this.Companies.FirstOrDefault(c => string.Equals(c.Bulstat, eik, StringComparison.OrdinalIgnoreCase));

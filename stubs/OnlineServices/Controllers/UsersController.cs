@@ -59,7 +59,7 @@ namespace Telbebex.OnlineServices.Controllers
         {
             lock (this.store)
             {
-                return Store.Credentials(Request).Password != null && this.Caller() != null ? Ok() : Unauthorized();
+                return Store.Credentials(Request).Password != null && this.store.Caller(Request) != null ? Ok() : Unauthorized();
             }
         }
 
@@ -68,7 +68,7 @@ namespace Telbebex.OnlineServices.Controllers
         {
             lock (this.store)
             {
-                var user = this.Caller();
+                var user = this.store.Caller(Request);
                 return user == null ? Unauthorized() : Ok(user.IsAdmin);
             }
         }
@@ -78,7 +78,7 @@ namespace Telbebex.OnlineServices.Controllers
         {
             lock (this.store)
             {
-                var user = this.Caller();
+                var user = this.store.Caller(Request);
                 return user == null ? Unauthorized() : Content(this.store.Of<UsersState>().Id(user.Email).ToString());
             }
         }
@@ -88,7 +88,7 @@ namespace Telbebex.OnlineServices.Controllers
         {
             lock (this.store)
             {
-                var user = this.Caller();
+                var user = this.store.Caller(Request);
                 return user == null ? NotFound("User not found")
                     : Ok(new GlobalUser { Id = this.store.Of<UsersState>().Id(user.Email), Email = user.Email, FirstName = user.FirstName ?? "", LastName = user.LastName ?? "" });
             }
@@ -99,7 +99,7 @@ namespace Telbebex.OnlineServices.Controllers
         {
             lock (this.store)
             {
-                var user = this.Caller();
+                var user = this.store.Caller(Request);
                 return user == null ? Unauthorized() : Ok(new UserDTO { Email = user.Email, FirstName = user.FirstName, LastName = user.LastName });
             }
         }
@@ -151,7 +151,7 @@ namespace Telbebex.OnlineServices.Controllers
         {
             lock (this.store)
             {
-                var user = this.Caller();
+                var user = this.store.Caller(Request);
                 var company = this.store.Company(Request);
                 return user != null && company != null && this.store.Of<IrisState>().User(user.Email, company.Bulstat)?.IsEnabled == true ? Ok() : NotFound();
             }
@@ -172,16 +172,6 @@ namespace Telbebex.OnlineServices.Controllers
                 }
                 return this.store.Of<UsersState>().TransferFilesUsers.Add(email) ? Ok() : Conflict("User already added");
             }
-        }
-
-        /// <summary>
-        /// The registered user of the Basic header, whose password matches when one is sent.
-        /// </summary>
-        private StoredUser Caller()
-        {
-            var (email, password) = Store.Credentials(Request);
-            var user = this.store.User(email);
-            return user != null && (password == null || password == user.Password) ? user : null;
         }
 
         private IActionResult QueueEmail(string email, string subject)
