@@ -13,9 +13,9 @@ namespace Telbebex.Tests.OnlineServices
     /// </summary>
     internal static class Client
     {
-        public static async Task<int> Owner(string email, string eik)
+        public static async Task<int> Owner(string email, string eik, string password = "парола")
         {
-            await Users.RegisterUser(new UserDTO { Email = email, Password = "парола", FirstName = "Иван", LastName = "Петров" });
+            await Users.RegisterUser(new UserDTO { Email = email, Password = password, FirstName = "Иван", LastName = "Петров" });
             await Companies.AddCompany(email, new List<string> { eik });
             return await Companies.GetCompanyIdAsIntAsync(email, eik);
         }

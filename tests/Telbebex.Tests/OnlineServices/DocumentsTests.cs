@@ -27,8 +27,7 @@ namespace Telbebex.Tests.OnlineServices
     {
         internal static async Task Join(string email, string eik)
         {
-            await Users.RegisterUser(new UserDTO { Email = email, Password = "p" });
-            Assert.True((await Companies.AddCompany(email, new List<string> { eik })).IsSuccessStatusCode);
+            Assert.True(await Client.Owner(email, eik, "p") > 0);
         }
 
         internal static async Task<T> Read<T>(Task<HttpResponseMessage> call)

@@ -19,18 +19,17 @@ namespace Telbebex.Tests.OnlineServices
 
         private static async Task<string> Join(string email, string eik)
         {
-            await Users.RegisterUser(new Telbebex.TransferFiles.Tools.Models.Users.UserDTO { Email = email, Password = P });
-            await Companies.AddCompany(email, new List<string> { eik });
+            await Client.Owner(email, eik, P);
             return email;
         }
 
         private static Task<HttpStatusCode> Consent(string email, string eik, string bank, string iban = null) =>
             Banks.Consent(new BankAccountConsentRequestDTO { Email = email, Bulstat = eik, BankHash = bank, IBAN = iban, ConsentRequiresIBAN = iban != null }, P).ContinueWith(t => t.Result.StatusCode);
 
-        private static Task<List<BankAccountDTO>> Ibans(string email, string eik) => SubscriptionsTests.Read<List<BankAccountDTO>>(Banks.GetIbans(email, P, eik));
+        private static Task<List<BankAccountDTO>> Ibans(string email, string eik) => Client.Read<List<BankAccountDTO>>(Banks.GetIbans(email, P, eik));
 
         private static async Task<(string, decimal)[]> Ids(string email, string id, string eik, string from, string to) =>
-            (await SubscriptionsTests.Read<List<AccountTransactionDTO>>(Banks.GetAccountTransactions(email, P, id, eik, Day(from), Day(to)))).Select(t => (t.TransactionId, t.Amount)).ToArray();
+            (await Client.Read<List<AccountTransactionDTO>>(Banks.GetAccountTransactions(email, P, id, eik, Day(from), Day(to)))).Select(t => (t.TransactionId, t.Amount)).ToArray();
 
         private static DateTime? Day(string day) => day == null ? null : DateTime.Parse(day);
 
@@ -38,15 +37,15 @@ namespace Telbebex.Tests.OnlineServices
         public async Task ConsentedIbanGivesBalanceAndTransactions()
         {
             string email = await Join("iris.banks@telbebex.bg", "201000001"), eik = "201000001";
-            Assert.Contains(await SubscriptionsTests.Read<List<BankDTO>>(Banks.GetBanks(email, P, eik, "BG")), b => b.BankHash == "stbank");
+            Assert.Contains(await Client.Read<List<BankDTO>>(Banks.GetBanks(email, P, eik, "BG")), b => b.BankHash == "stbank");
             Assert.Equal(HttpStatusCode.OK, await Consent(email, eik, "stbank", Iban));
             var account = Assert.Single(await Ibans(email, eik));
             Assert.Equal((Iban, true), (account.IBAN, account.HasAuthorization));
 
             string id = account.Id.ToString();
-            Assert.Equal(10250.40m, (await SubscriptionsTests.Read<List<AccountBalanceDTO>>(Banks.GetAccountBalance(email, P, id, eik)))[0].Amount);
+            Assert.Equal(10250.40m, (await Client.Read<List<AccountBalanceDTO>>(Banks.GetAccountBalance(email, P, id, eik)))[0].Amount);
             Assert.Equal(4, (await Ids(email, id, eik, null, null)).Length);
-            Assert.Equal(4, (await SubscriptionsTests.Read<TransactionsDTO>(Banks.GetOBBAccountTransactions(email, P, id, eik))).Transactions.Count);
+            Assert.Equal(4, (await Client.Read<TransactionsDTO>(Banks.GetOBBAccountTransactions(email, P, id, eik))).Transactions.Count);
             Assert.True((await Banks.DeleteIban(email, P, account.Id, eik)).IsSuccessStatusCode);
             Assert.Empty(await Ibans(email, eik));
         }
@@ -61,7 +60,7 @@ namespace Telbebex.Tests.OnlineServices
             Assert.Equal(new[] { ("st-0001", 1200m), ("st-0002", -350.50m) }, await Ids(email, id, eik, null, "2025-01-20"));
             Assert.Equal(new[] { ("st-0002", -350.50m), ("st-0003", 800m) }, await Ids(email, id, eik, "2025-01-06", "2025-02-24"));
 
-            var obb = await SubscriptionsTests.Read<TransactionsDTO>(Banks.GetOBBAccountTransactions(email, P, id, eik, Day("2025-01-06"), Day("2025-02-24")));
+            var obb = await Client.Read<TransactionsDTO>(Banks.GetOBBAccountTransactions(email, P, id, eik, Day("2025-01-06"), Day("2025-02-24")));
             Assert.Equal(new[] { "st-0002", "st-0003" }, obb.Transactions.Select(t => t.TransactionId));
             Assert.Equal(new[] { ("UTIL", -350.50m), ("SALES", 800m) }, obb.CategorySums.Select(s => (s.Code, s.Sum)));
         }
@@ -70,7 +69,7 @@ namespace Telbebex.Tests.OnlineServices
         public async Task ConsentReachesOnlyWhatTheBankGives()
         {
             string email = await Join("iris.consent@telbebex.bg", "201000003"), eik = "201000003";
-            Assert.Equal(new[] { "dunarea" }, (await SubscriptionsTests.Read<List<BankDTO>>(Banks.GetBanks(email, P, eik, "RO"))).Select(b => b.BankHash));
+            Assert.Equal(new[] { "dunarea" }, (await Client.Read<List<BankDTO>>(Banks.GetBanks(email, P, eik, "RO"))).Select(b => b.BankHash));
             Assert.Equal(HttpStatusCode.BadRequest, await Consent(email, eik, "stbank"));
             Assert.Equal(HttpStatusCode.NotFound, await Consent(email, eik, "stbank", "BG47VTSH91551000000307"));
             Assert.Equal(HttpStatusCode.OK, await Consent(email, eik, "dunarea"));

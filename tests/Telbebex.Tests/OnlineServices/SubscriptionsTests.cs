@@ -20,8 +20,6 @@ namespace Telbebex.Tests.OnlineServices
         private const int Program = 41;
         private const SubscriptionActionType Upload = SubscriptionActionType.UploadDocuments;
 
-        internal static async Task<T> Read<T>(Task<HttpResponseMessage> call) => JsonConvert.DeserializeObject<T>(await (await call).Content.ReadAsStringAsync());
-
         private static async Task<string> NewUser(string email)
         {
             await Users.RegisterUser(new UserDTO { Email = email, Password = "p" });
@@ -33,7 +31,7 @@ namespace Telbebex.Tests.OnlineServices
         {
             var details = new List<SubscriptionDetailsDTO> { new SubscriptionDetailsDTO { SubscriptionActionId = Upload, AllowedCount = uploads } };
             var plan = new SubscriptionPlanNewDTO { Name = name, SubscriptionProgram = new SubscriptionProgramDTO { Id = Program }, SubscriptionDetails = details };
-            return (await Read<NewPlanDTO>(Subscriptions.AddSubscriptionPlan(plan))).Id;
+            return (await Client.Read<NewPlanDTO>(Subscriptions.AddSubscriptionPlan(plan))).Id;
         }
 
         private static async Task<HttpStatusCode> Allowed(string email, SubscriptionActionType action = Upload) => (await Subscriptions.IsUserAllowedSubscriptionAction(action, email, null)).StatusCode;
@@ -43,7 +41,7 @@ namespace Telbebex.Tests.OnlineServices
         {
             string email = await NewUser("subscriptions.job@telbebex.bg");
             int plan = await NewPlan("Стандарт", 2);
-            Assert.Contains(await Read<List<NewPlanDTO>>(Subscriptions.GetAllSubscriptionPlans(Program, null)), p => p.Id == plan && p.Name == "Стандарт");
+            Assert.Contains(await Client.Read<List<NewPlanDTO>>(Subscriptions.GetAllSubscriptionPlans(Program, null)), p => p.Id == plan && p.Name == "Стандарт");
             Assert.Equal(HttpStatusCode.Forbidden, await Allowed(email));
 
             Assert.True((await Subscriptions.UpdateUserSubscriptionPlan(email, 0, plan)).IsSuccessStatusCode);
@@ -51,10 +49,10 @@ namespace Telbebex.Tests.OnlineServices
             Assert.Equal(HttpStatusCode.OK, await Allowed(email));
             Assert.True((await Subscriptions.LogAction(new SubscriptionActionLogDTO { Action = Upload, Date = DateTime.Now }, email, null)).IsSuccessStatusCode);
 
-            var remaining = await Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, email));
+            var remaining = await Client.Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, email));
             Assert.Equal(("Стандарт", 1), (remaining.SubscriptionPlanName, remaining.Count));
-            Assert.Equal(plan, (await Read<SubscriptionDTO>(Subscriptions.GetUser(Program, email))).SubscriptionPlanId);
-            Assert.Single((await Read<UserSubscriptionsDTO>(Subscriptions.GetAllSubscriptions(Program, "invoicepro", "1.0", email))).SubscriptionPlans);
+            Assert.Equal(plan, (await Client.Read<SubscriptionDTO>(Subscriptions.GetUser(Program, email))).SubscriptionPlanId);
+            Assert.Single((await Client.Read<UserSubscriptionsDTO>(Subscriptions.GetAllSubscriptions(Program, "invoicepro", "1.0", email))).SubscriptionPlans);
         }
 
         [Fact]
@@ -65,7 +63,7 @@ namespace Telbebex.Tests.OnlineServices
 
             string email = await NewUser("subscriptions.unpaid@telbebex.bg");
             Assert.Equal(HttpStatusCode.Forbidden, await Allowed(email));
-            Assert.Equal(0, (await Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUser(email, Upload))).Count);
+            Assert.Equal(0, (await Client.Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUser(email, Upload))).Count);
 
             int plan = await NewPlan("Без дати", 5);
             await Subscriptions.UpdateUserSubscriptionPlan(email, 0, plan);
@@ -92,15 +90,15 @@ namespace Telbebex.Tests.OnlineServices
             await Subscriptions.LogAction(new SubscriptionActionLogDTO { Action = Upload, Date = DateTime.Today.AddYears(-1), Count = 2 }, second, null);
 
             Assert.Equal(HttpStatusCode.Forbidden, (await Subscriptions.IsUserAllowedSubscriptionAction(Upload, first)).StatusCode);
-            Assert.Equal(0, (await Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, first))).Count);
-            Assert.Equal(2, (await Read<UserSubscriptionActionCountDTO>(Subscriptions.GetUser(first))).SubscriptionDetails[0].ConsumedActionCount);
+            Assert.Equal(0, (await Client.Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, first))).Count);
+            Assert.Equal(2, (await Client.Read<UserSubscriptionActionCountDTO>(Subscriptions.GetUser(first))).SubscriptionDetails[0].ConsumedActionCount);
             Assert.Equal(HttpStatusCode.Forbidden, await Allowed(second, SubscriptionActionType.DownloadDocuments));
-            Assert.Equal(2, (await Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, second))).Count);
+            Assert.Equal(2, (await Client.Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, second))).Count);
 
             int bigger = await NewPlan("Голям", 5);
             Assert.True((await Subscriptions.UpdateUserSubscriptionPlan(first, plan, bigger)).IsSuccessStatusCode);
             Assert.Equal(HttpStatusCode.OK, await Allowed(first));
-            Assert.Equal(3, (await Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, first))).Count);
+            Assert.Equal(3, (await Client.Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, first))).Count);
         }
     }
 }
