@@ -11,5 +11,7 @@ namespace Telbebex.Framework.Core.Common
         public const string Password = "Password";
         public const string IsCheckForUpdate = "IsCheckForUpdate";
         public const string LastCheckForUpdateDate = "LastCheckForUpdateDate";
+        public const string Skin = "Skin";
+        public const string IsNewThemePrompted = "IsNewThemePrompted";
     }
 }

@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Xml.Linq;
+using Microsoft.Practices.Composite.Modularity;
 using Telbebex.Framework.Core.Interfaces.Services;
-using Telbebex.Framework.DataExchange;
 using Telbebex.Framework.DataExchange.Helpers;
 using Telbebex.Framework.DataExchange.Helpers.Enums;
 using Telbebex.Framework.DataExchange.Services;
@@ -44,7 +46,9 @@ namespace Telbebex.Tests.DataExchange
         public void ModuleRegistersTheExportService()
         {
             var container = new UnityContainer();
-            new Module(container).Initialize();
+            // the module that the shell's configuration file lists, resolved and initialized as the bootstrapper does
+            var module = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Telbebex.InvoicePro.Core.Shell.dll.config")).Root.Element("modules").Element("module");
+            ((IModule)container.Resolve(Type.GetType((string)module.Attribute("moduleType"), true))).Initialize();
             Assert.IsType<ExcelExportService>(container.Resolve<IExcelExportService>());
         }
 
@@ -133,14 +137,6 @@ namespace Telbebex.Tests.DataExchange
             Assert.Equal("F:98305", next.Cells[(3, 2)]);
             Assert.Equal(3, Info<int>(info, "LastRow"));
             Assert.True(Info<bool>(info, "IsMultiSheetsExport"));
-        }
-
-        private class Module : DataExchangeModuleBase
-        {
-            public Module(IUnityContainer container)
-                : base(container)
-            {
-            }
         }
 
         private class Service : ExcelExportService

@@ -91,17 +91,16 @@ namespace Interop.xlsgen
         IXlsWorksheet AddWorksheetAfter([MarshalAs(UnmanagedType.BStr), In] string Name);
     }
 
-    // The two declarations below were missing; their IIDs are not known here: take them from xlsgen's type library.
-    [ComImport, Guid("0E6F91EB-3EF1-48F4-AEC8-7B9C8F247DAF"), TypeIdentifier]
+    [ComImport, Guid("00020400-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IXlsMergedCells
     {
     }
 
-    [ComImport, Guid("3B6A2F1D-4C1E-4F6B-9A57-2D8C0E5B7A41"), CoClass(typeof(object)), TypeIdentifier]
+    [ComImport, Guid("00020400-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface CoXlsEngine
     {
         [return: MarshalAs(UnmanagedType.Interface)]
-        [DispId(1), MethodImpl(MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall)]
         IXlsWorkbook New([MarshalAs(UnmanagedType.BStr), In] string excelfilename);
     }
 }
