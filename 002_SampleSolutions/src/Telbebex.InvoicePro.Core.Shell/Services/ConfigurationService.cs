@@ -87,12 +87,13 @@ namespace Telbebex.InvoicePro.Core.Shell.Services
         /// </summary>
         internal Database OpenDatabase()
         {
-            if (this.GetLocalConfiguration(ConfigurationKeyBase.Server) == null)
+            if (!File.Exists(this.FilePath))
             {
                 return null;
             }
 
-            return new Database(new Telbebex.Framework.RTDServer.Configuration(this.folder + Path.DirectorySeparatorChar, FileName).ApplicationConnectionString);
+            var configuration = new Telbebex.Framework.RTDServer.Configuration(this.folder + Path.DirectorySeparatorChar, FileName);
+            return configuration.GetLocalConfiguration(ConfigurationKeyBase.Server) == null ? null : new Database(configuration.ApplicationConnectionString);
         }
 
         private List<LocalConfiguration> Load()
