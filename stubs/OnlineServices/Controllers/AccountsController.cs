@@ -56,16 +56,6 @@ namespace Telbebex.OnlineServices.Controllers
             return this.Delete(WebUtility.UrlDecode(path.Split('/').Last()), isEuro, this.Query);
         }
 
-        /// <summary>
-        /// The older V2 delete, whose number follows the EIK in companyEIK: "EIK/number".
-        /// </summary>
-        [HttpDelete("~/api/v2/accounts")]
-        public IActionResult DeleteInCompanyEik(string companyEIK)
-        {
-            string[] parts = (companyEIK ?? "").Split('/', 2);
-            return parts.Length < 2 ? BadRequest() : this.Delete(parts[1], false, name => name == "companyEIK" ? parts[0] : null);
-        }
-
         private IActionResult Delete(string number, bool isEuro, Func<string, string> value)
         {
             return this.Answer(company => this.Charts.Delete(company.Id, number, isEuro) ? Ok() : NotFound(), value);

@@ -37,6 +37,7 @@ namespace Telbebex.Tests.OnlineServices
             var download = await Documents.DownloadAccByIds(new DownloadDocumentsDTO { Email = email, CompanyEIK = eik, Format = "xml", Ids = { light.Id } });
             var full = Assert.Single(Accountings.Deserialize(await download.Content.ReadAsStringAsync()));
             Assert.Equal(("411", new DateTime(2026, 2, 3)), (Assert.Single(full.AccountingDetails).AccountNumber, full.AccountingDate));
+            Assert.False((await Accountings.GetLightServiceAccountings(new GetDocumentsFilterDTO { Email = email, CompanyEIK = "411000099" })).IsSuccessStatusCode);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Telbebex.Tests.OnlineServices
         [Fact]
         public async Task OwnerAddsCompaniesAndTakesAnEmployeeWhoLaterLeaves()
         {
-            const string owner = "t1.owner@telbebex.bg", employee = "t1.employee@telbebex.bg";
+            const string owner = "t1+owner@telbebex.bg", employee = "t1+employee@telbebex.bg";
             int id = await Client.Owner(owner, "300000001");
             await Client.Owner(employee, "300000099");
             await Companies.AddCompanyIfNotExist(owner, "300000002", "Втора ООД");

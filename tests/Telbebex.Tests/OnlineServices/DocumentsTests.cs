@@ -96,7 +96,7 @@ namespace Telbebex.Tests.OnlineServices
         [Fact]
         public async Task FiltersPagingAndOrderingWorkOnTheStoredDocuments()
         {
-            const string email = "filters@telbebex.bg", eik = "407000007";
+            const string email = "documents+filters@telbebex.bg", eik = "407000007";
             await Join(email, eik);
             var documents = new ServiceDocumentsDTO { Email = email, CompanyEIK = eik, ProgramId = 4 };
             documents.ServiceDocuments.AddRange(Enumerable.Range(1, 21).Select(i => Document(eik, i, 2 - i % 2, i, i <= 3 ? "Алфа АД" : "Бета ООД")));

@@ -30,7 +30,7 @@ namespace Telbebex.Tests.OnlineServices
         [Fact]
         public async Task HubsAddACompanyTakeItsFileAndDeleteIt()
         {
-            const string email = "t15.user@telbebex.bg";
+            const string email = "t15+user@telbebex.bg";
             await Client.Owner(email, "300000151");
 
             await Connection.AddCompanyAsync(email, new CompanyDTO { Bulstat = "300000152", Name = "Хъб ООД", Country = "България" });

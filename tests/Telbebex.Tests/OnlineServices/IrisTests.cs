@@ -101,7 +101,7 @@ namespace Telbebex.Tests.OnlineServices
         [Fact]
         public async Task SignedUpUserIsRegisteredAndGetsAnIdentificationUrl()
         {
-            string email = await Join("iris.users@telbebex.bg", "201000006"), eik = "201000006";
+            string email = await Join("iris+users@telbebex.bg", "201000006"), eik = "201000006";
             Assert.False(await IrisUsers.DoesUserHaveIrisRegistration(email, P, eik));
             Assert.True((await IrisUsers.SignUp(email, P, new SignupDTO { UIC = eik, CompanyName = "Ирис Тест", Email = email, Name = "Иван", Family = "Петров" })).IsSuccessStatusCode);
             Assert.True(await IrisUsers.DoesUserHaveIrisRegistration(email, P, eik));
@@ -109,7 +109,7 @@ namespace Telbebex.Tests.OnlineServices
             Assert.False(await IrisUsers.IsUserEnabled(email, P, eik));
 
             string url = await (await IrisUsers.GetIdentificationURL(email, eik)).Content.ReadAsStringAsync();
-            Assert.Matches(@"^https://id\.infn\.dev/\?token=[0-9a-f]{32}&email=iris\.users%40telbebex\.bg$", url);
+            Assert.Matches(@"^https://id\.infn\.dev/\?token=[0-9a-f]{32}&email=iris%2Busers%40telbebex\.bg$", url);
             Assert.True((await IrisUsers.SendEnableIrisEmail(email, eik)).IsSuccessStatusCode);
         }
 

@@ -76,7 +76,7 @@ namespace Telbebex.Tests.OnlineServices
         [Fact]
         public async Task LightListFiltersPagesAndOrdersTheStoredPartners()
         {
-            const string email = "partners.filter@telbebex.bg", eik = "500000002";
+            const string email = "partners+filter@telbebex.bg", eik = "500000002";
             await Member.Join(email, eik);
             var dto = new ServicePartnersDTO { Email = email, CompanyEIK = eik };
             dto.ServicePartners.AddRange(Enumerable.Range(0, 25).Select(i => new ServicePartner { Name = $"Партньор {24 - i:D2}", PersonInCharge = i % 2 == 0 ? "Петър" : "Мария" }));
@@ -107,7 +107,7 @@ namespace Telbebex.Tests.OnlineServices
             {
                 new ServicePartner { Name = "Алфа", EIK = "131313131", ProductIdentifier = "X" },
                 new ServicePartner { Name = "Бета" },
-                new ServicePartner { Name = "Гама" }
+                new ServicePartner { Name = "Гама & Ко" }
             } };
             Assert.True((await client.Add(dto)).IsSuccessStatusCode);
             var ids = (await client.GetLightPartners(eik).Json()).Select(p => (int)p["Id"]).ToArray();
@@ -115,16 +115,19 @@ namespace Telbebex.Tests.OnlineServices
 
             Func<string, string, Task<string[]>> byProgram = async (program, product) =>
                 Partners.Deserialize(await client.GetServicePartners(eik, "xml", program, product, "").Text()).Select(p => p.Name).ToArray();
-            Assert.Equal(new[] { "Бета", "Гама" }, await byProgram("prog1", ""));
-            Assert.Equal(new[] { "Алфа", "Бета", "Гама" }, await byProgram("prog2", ""));
+            Assert.Equal(new[] { "Бета", "Гама & Ко" }, await byProgram("prog1", ""));
+            Assert.Equal(new[] { "Алфа", "Бета", "Гама & Ко" }, await byProgram("prog2", ""));
             Assert.Equal(new[] { "Алфа" }, await byProgram("prog2", "X"));
             Assert.Equal(new[] { "prog1" }, JsonConvert.DeserializeObject<ServicePartner>(await client.GetById(eik, ids[0]).Text()).DownloadedBy);
             Assert.Equal(3, Partners.Deserialize(await client.GetImported(eik).Text()).Count);
             Assert.Equal(3, (await client.GetPartnersByEmail(eik).Json()).Count);
             Assert.Equal("Алфа", (string)(await client.GetWithExtenderFilter(eik, "1313").Json()).Single()["Name"]);
+            Assert.Equal("Гама & Ко", (string)(await client.GetLightPartners(eik, partnerName: "& ко").Json()).Single()["Name"]);
+            Assert.Equal(new[] { "Гама & Ко" }, Partners.Deserialize(await client.GetServicePartners(eik, "xml", "prog2", "", "& Ко").Text()).Select(p => p.Name));
+            Assert.False((await client.Add(new ServicePartnersDTO { Email = email, CompanyEIK = "500000099", ServicePartners = { new ServicePartner { Name = "Делта" } } })).IsSuccessStatusCode);
 
             var except = Partners.Deserialize(await OldPartners.DownloadExcept(await Member.Except(email, eik, ids[0])).Text());
-            Assert.Equal(new[] { "Бета", "Гама" }, except.Select(p => p.Name));
+            Assert.Equal(new[] { "Бета", "Гама & Ко" }, except.Select(p => p.Name));
             Assert.True((await OldPartners.DeleteExcept(await Member.Except(email, eik, ids[0]))).IsSuccessStatusCode);
             Assert.True((await client.DeleteById(eik, ids[0])).IsSuccessStatusCode);
             Assert.Empty(await client.GetLightPartners(eik).Json());

@@ -176,7 +176,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Subscriptions
 
             var client = new HttpClient(handler ?? clientHandler);
 
-            return await client.GetAsync($"{ConnectionConsts.SubscriptionsIPAddress}api/v1/Users/activeSubscriptionPlan?programId={productId}&email={email}");
+            return await client.GetAsync($"{ConnectionConsts.SubscriptionsIPAddress}api/v1/Users/activeSubscriptionPlan?programId={productId}&email={WebUtility.UrlEncode(email)}");
         }
 
         public static async Task<HttpResponseMessage> GetAllSubscriptions(int productId, string productIdentifier, string productVersion, string email)
@@ -184,7 +184,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Subscriptions
             var client = new HttpClient(clientHandler);
             client.BaseAddress = new Uri($"{ConnectionConsts.SubscriptionsIPAddress}api/Subscriptions/");
 
-            var response = await client.GetAsync($"allSubscriptions?productId={productId}&productIdentifier={productIdentifier}&productVersion={productVersion}&email={email}");
+            var response = await client.GetAsync($"allSubscriptions?productId={productId}&productIdentifier={WebUtility.UrlEncode(productIdentifier)}&productVersion={productVersion}&email={WebUtility.UrlEncode(email)}");
 
             return response;
         }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -31,7 +33,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             clientHandler = new HttpClientHandler();
             clientHandler.ServerCertificateCustomValidationCallback =
-                            (sender, cert, chain, sslPolicyErrors) => { return true; };
+                            (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }
 
         public static List<ServiceDocument> Deserialize(string xml)
@@ -40,7 +42,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             StringReader stringReader = new StringReader(xml);
             TransferData transfer = (TransferData)transferFilesSerializer.Deserialize(stringReader);
 
-            return transfer.ServiceDocuments.ToList();
+            return transfer.ServiceDocuments?.ToList() ?? new List<ServiceDocument>();
         }
 
         public static string Serialize(List<ServiceDocument> documents)
@@ -48,7 +50,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var data = new TransferData { ServiceDocuments = documents.ToArray() };
 
             using (MemoryStream memoryStream = new MemoryStream())
-            using (StreamWriter streamWriter = new StreamWriter(memoryStream, Encoding.UTF8))
+            using (StreamWriter streamWriter = new StreamWriter(memoryStream, new UTF8Encoding(false)))
             {
                 XmlSerializer transferFilesSerializer = new XmlSerializer(typeof(TransferData));
                 transferFilesSerializer.Serialize(streamWriter, data);
@@ -61,6 +63,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
             var response = await Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
 
@@ -71,6 +74,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
             var response = await Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
 
@@ -81,12 +85,12 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
 
-            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy") : fromDate.Value.ToString("dd/MM/yyyy");
-            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy") : toDate.Value.ToString("dd/MM/yyyy");
+            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : fromDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : toDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             var response = await Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/byProgramIdFilter?email={email}&companyId={companyId}&format=xml&programId={programId}&productIdentifier={productIdentifier}&partnerName={partnerName}&fromDate={fDate}&toDate={tDate}&fromNumber={fromNumber}&toNumber={toNumber}&" +
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/byProgramIdFilter?email={WebUtility.UrlEncode(email)}&companyId={companyId}&format={format}&programId={programId}&productIdentifier={WebUtility.UrlEncode(productIdentifier)}&partnerName={WebUtility.UrlEncode(partnerName)}&fromDate={fDate}&toDate={tDate}&fromNumber={fromNumber}&toNumber={toNumber}&" +
                                      $"documentTypes={documentTypes}");
         }
 
@@ -94,12 +98,12 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
 
-            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy") : fromDate.Value.ToString("dd/MM/yyyy");
-            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy") : toDate.Value.ToString("dd/MM/yyyy");
+            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : fromDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : toDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             var response = await Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/withExetendedFilter?email={email}&companyId={companyId}&partnerName={partnerName}&fromDate={fDate}&toDate={tDate}&fromNumber={fromNumber}&toNumber={toNumber}&" +
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/withExetendedFilter?email={WebUtility.UrlEncode(email)}&companyId={companyId}&partnerName={WebUtility.UrlEncode(partnerName)}&fromDate={fDate}&toDate={tDate}&fromNumber={fromNumber}&toNumber={toNumber}&" +
                                          $"documentTypes={documentTypes}");
         }
 
@@ -173,7 +177,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             if (documents != null)
             {
-                var content = new StringContent(documents, Encoding.UTF8, "text/xml");
+                var content = new StringContent(documents, Encoding.UTF8, "application/json");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic",
                     Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(email)));
 
@@ -195,6 +199,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             if (serviceDocuments?.ServiceDocuments != null)
             {
                 var response = await Companies.GetCompanyId(serviceDocuments.Email, serviceDocuments.CompanyEIK);
+                if (!response.IsSuccessStatusCode) return response;
                 serviceDocuments.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
                 var content = new StringContent(JsonConvert.SerializeObject(serviceDocuments), Encoding.UTF8, "application/json");
@@ -211,16 +216,16 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
 
-            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy") : fromDate.Value.ToString("dd/MM/yyyy");
-            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy") : toDate.Value.ToString("dd/MM/yyyy");
+            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : fromDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : toDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             var response = await Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
 
-            var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/documents/fromService?email={email}&" +
+            var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/documents/fromService?email={WebUtility.UrlEncode(email)}&" +
                 $"pageIndex={documentsCount}&" +
                 $"pageSize={pageSize}&" +
-                $"fromDate={fDate}&toDate={tDate}&fromNumber={fromNumber}&toNumber={toNumber}&partnerName={partnerName}&employees={employees}&documentTypes={documentTypes}" +
+                $"fromDate={fDate}&toDate={tDate}&fromNumber={fromNumber}&toNumber={toNumber}&partnerName={WebUtility.UrlEncode(partnerName)}&employees={WebUtility.UrlEncode(employees)}&documentTypes={documentTypes}" +
                                 $"&orderBy={orderBy}&filterDate={filterDate}&companyId={companyId}&companyEIK={companyEIK}";
 
             var requestMessage = new HttpRequestMessage(HttpMethod.Get, requestUrl);
@@ -237,7 +242,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var response = await Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
 
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/delete?email={email}&companyId={companyId}&" +
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/delete?email={WebUtility.UrlEncode(email)}&companyId={companyId}&" +
                                          $"id={id}");
         }
 
@@ -299,7 +304,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
 
-            var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/documents/getDocumentTypeIdentifier?identifier={identifier}";
+            var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/documents/getDocumentTypeIdentifier?identifier={WebUtility.UrlEncode(identifier)}";
 
             var requestMessage = new HttpRequestMessage(HttpMethod.Get, requestUrl);
 
@@ -337,6 +342,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var client = new HttpClient(clientHandler);
 
             var response = await Companies.GetCompanyId(downloadDocumentsDTO.Email, downloadDocumentsDTO.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             downloadDocumentsDTO.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
             downloadDocumentsDTO.IsNewDateFormat = true;
 
@@ -358,6 +364,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var client = new HttpClient(clientHandler);
 
             var response = await Companies.GetCompanyId(downloadDocumentsDTO.Email, downloadDocumentsDTO.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             downloadDocumentsDTO.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
             downloadDocumentsDTO.IsNewDateFormat = true;
 
@@ -398,7 +405,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var companyId = await response.Content.ReadAsStringAsync();
 
             var request = new HttpRequestMessage(HttpMethod.Get,
-                $"{ConnectionConsts.TransferFilesIPAddress}api/documents/getDocumentInfo?email={email}&" +
+                $"{ConnectionConsts.TransferFilesIPAddress}api/documents/getDocumentInfo?email={WebUtility.UrlEncode(email)}&" +
                                          $"documentId={id}&" +
                                          $"companyId={companyId}");
 
@@ -416,7 +423,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var companyId = await response.Content.ReadAsStringAsync();
 
             var request = new HttpRequestMessage(HttpMethod.Get,
-                $"{ConnectionConsts.TransferFilesIPAddress}api/documents/DocumentsMaxNumber?email={email}&" +
+                $"{ConnectionConsts.TransferFilesIPAddress}api/documents/DocumentsMaxNumber?email={WebUtility.UrlEncode(email)}&" +
                                          $"companyId={companyId}");
 
             using (request)
@@ -433,7 +440,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var companyId = await response.Content.ReadAsStringAsync();
 
             var request = new HttpRequestMessage(HttpMethod.Get,
-                $"{ConnectionConsts.TransferFilesIPAddress}api/documents/DocumentsMinNumber?email={email}&" +
+                $"{ConnectionConsts.TransferFilesIPAddress}api/documents/DocumentsMinNumber?email={WebUtility.UrlEncode(email)}&" +
                                          $"companyId={companyId}");
 
             using (request)
@@ -447,8 +454,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
 
-            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy") : fromDate.Value.ToString("dd/MM/yyyy");
-            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy") : toDate.Value.ToString("dd/MM/yyyy");
+            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : fromDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : toDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/documents/getDocumentInfoReport?fromDate={fDate}&toDate={tDate}";
 
@@ -463,8 +470,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var clientHandler = new HttpClientHandler();
             clientHandler.ServerCertificateCustomValidationCallback =
-                        (sender, cert, chain, sslPolicyErrors) => { return true; };
-            var client = new HttpClient(clientHandler);
+                        (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+            using var client = new HttpClient(clientHandler);
 
             return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/documents/getDocumentsCount");
         }
@@ -473,6 +480,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
             var response = await Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
 
@@ -483,6 +491,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         {
             var client = new HttpClient(clientHandler);
             var response = await Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
 
@@ -494,6 +503,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var client = new HttpClient(clientHandler);
 
             var response = await Companies.GetCompanyId(downloadDocumentsDTO.Email, downloadDocumentsDTO.CompanyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             downloadDocumentsDTO.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var request = new HttpRequestMessage

@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -34,7 +35,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             StringReader sr = new StringReader(xml);
             var data = (TransferData)serializer.Deserialize(sr);
 
-            return data.ServicePartners.ToList();
+            return data.ServicePartners?.ToList() ?? new List<ServicePartner>();
         }
 
         public static string Serialize(List<ServicePartner> partners)
@@ -42,7 +43,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             TransferData transferData = new TransferData() { ServicePartners = partners.ToArray() };
             using (MemoryStream ms = new MemoryStream())
             {
-                using (StreamWriter sw = new StreamWriter(ms, Encoding.UTF8))
+                using (StreamWriter sw = new StreamWriter(ms, new UTF8Encoding(false)))
                 {
                     XmlSerializer mySerializer = new XmlSerializer(typeof(TransferData));
                     mySerializer.Serialize(sw, transferData);
@@ -86,6 +87,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             if (servicePartners != null)
             {
                 var response = await Companies.Companies.GetCompanyId(servicePartners.Email, servicePartners.CompanyEIK);
+                if (!response.IsSuccessStatusCode) return response;
                 servicePartners.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
                 var content = new StringContent(JsonConvert.SerializeObject(servicePartners), Encoding.UTF8, "application/json");
 
@@ -104,22 +106,22 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
         {
             var client = new HttpClient(clientHandler);
 
-            var fDate = fromDate != null ? ((DateTime)fromDate).ToString("dd/MM/yyyy") : DateTime.MinValue.ToString("dd/MM/yyyy");
-            var tDate = toDate != null ? ((DateTime)toDate).ToString("dd/MM/yyyy") : DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy");
+            var fDate = fromDate != null ? ((DateTime)fromDate).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate != null ? ((DateTime)toDate).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
 
 
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
 
-            var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/partners/partnersWithFilter?email={email}&" +
+            var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/partners/partnersWithFilter?email={WebUtility.UrlEncode(email)}&" +
                 $"companyId={companyId}&" +
                 $"pageIndex={documentsCount}&" +
                 $"pageSize={pageSize}&" +
                 $"fromDate={fDate}&toDate={tDate}&" +
-                $"partnerName={partnerName}&" +
-                $"personInChargeName={personInChargeName}&" +
-                $"employees={employees}&" +
+                $"partnerName={WebUtility.UrlEncode(partnerName)}&" +
+                $"personInChargeName={WebUtility.UrlEncode(personInChargeName)}&" +
+                $"employees={WebUtility.UrlEncode(employees)}&" +
                 $"orderBy={orderBy}";
 
 
@@ -151,7 +153,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            using (var request = new HttpRequestMessage(HttpMethod.Get, $"{ConnectionConsts.TransferFilesIPAddress}api/partners/partnersFromFilter?email={email}&companyId={companyId}"))
+            using (var request = new HttpRequestMessage(HttpMethod.Get, $"{ConnectionConsts.TransferFilesIPAddress}api/partners/partnersFromFilter?email={WebUtility.UrlEncode(email)}&companyId={companyId}"))
             {
                 request.Content = new StringContent("", Encoding.UTF8, "application/json");
 
@@ -166,7 +168,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            using (var request = new HttpRequestMessage(HttpMethod.Get, $"{ConnectionConsts.TransferFilesIPAddress}api/partners/importedPartnersForFilter?email={email}&companyId={companyId}"))
+            using (var request = new HttpRequestMessage(HttpMethod.Get, $"{ConnectionConsts.TransferFilesIPAddress}api/partners/importedPartnersForFilter?email={WebUtility.UrlEncode(email)}&companyId={companyId}"))
             {
                 request.Content = new StringContent("", Encoding.UTF8, "application/json");
 
@@ -181,7 +183,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/delete?email={email}&companyId={companyId}&" +
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/delete?email={WebUtility.UrlEncode(email)}&companyId={companyId}&" +
                 $"id={id}");
         }
 
@@ -258,7 +260,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/getPartnerInfo?email={email}&companyId={companyId}&" +
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/getPartnerInfo?email={WebUtility.UrlEncode(email)}&companyId={companyId}&" +
                 $"partnerId={id}");
         }
 
@@ -268,7 +270,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
 
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/withExetendedFilter?email={email}&companyId={companyId}&partnerName={partnerName}");
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/withExetendedFilter?email={WebUtility.UrlEncode(email)}&companyId={companyId}&partnerName={WebUtility.UrlEncode(partnerName)}");
         }
 
         public static async Task<HttpResponseMessage> GetServicePartners(string email, string companyEIK, string format, string programId, string productIdentifitier, string partnerName)
@@ -276,7 +278,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/byProgramIdFilter?email={email}&companyId={companyId}&format={format}&programId={programId}&productIdentifitier={productIdentifitier}&partnerName={partnerName}");
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/byProgramIdFilter?email={WebUtility.UrlEncode(email)}&companyId={companyId}&format={format}&programId={programId}&productIdentifitier={WebUtility.UrlEncode(productIdentifitier)}&partnerName={WebUtility.UrlEncode(partnerName)}");
         }
     }
 }

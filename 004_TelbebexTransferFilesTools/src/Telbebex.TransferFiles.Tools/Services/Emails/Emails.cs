@@ -16,7 +16,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Emails
         /// <typeparam name="T">It can be string that represent the "TO" email and <see cref="MailRecipientDto"/> that send more info for the email</typeparam>
         public static async Task<HttpResponseMessage> SendEmails<T>(Dictionary<string, List<T>> emails)
         {
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             return await client.PostAsync(ConnectionConsts.BundleIPAddress + "api/Emails", new StringContent(JsonConvert.SerializeObject(emails), Encoding.UTF8, "application/json"));
         }
@@ -26,7 +26,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Emails
         /// </summary>
         public static async Task<HttpResponseMessage> SendEditedPartnersEmails(Dictionary<string, List<string>> emails)
         {
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             return await client.PostAsync(ConnectionConsts.BundleIPAddress + "api/Emails/EditedPartnersEmails", new StringContent(JsonConvert.SerializeObject(emails), Encoding.UTF8, "application/json"));
         }
@@ -36,7 +36,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Emails
         /// </summary>
         public static async Task<HttpResponseMessage> SendEditedAccountsEmail(Dictionary<string, List<string>> emails)
         {
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             return await client.PostAsync(ConnectionConsts.BundleIPAddress + "api/Emails/EditedAccountsEmail", new StringContent(JsonConvert.SerializeObject(emails), Encoding.UTF8, "application/json"));
         }      

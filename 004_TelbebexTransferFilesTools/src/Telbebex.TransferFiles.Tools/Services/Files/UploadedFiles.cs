@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -37,7 +38,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
 
-            return await client.GetStreamAsync(ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getAllFilesAsync?email={email}&companyId={companyId}");
+            return await client.GetStreamAsync(ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getAllFilesAsync?email={WebUtility.UrlEncode(email)}&companyId={companyId}");
         }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
 
-            return await client.GetAsync(ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getAllFiles?email={email}&companyId={companyId}");
+            return await client.GetAsync(ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getAllFiles?email={WebUtility.UrlEncode(email)}&companyId={companyId}");
         }
 
         /// <summary>
@@ -61,7 +62,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
         {
             var client = new HttpClient(clientHandler);
 
-            return await client.GetAsync(ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getFileById?email={email}&" + $"id={id}");
+            return await client.GetAsync(ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getFileById?email={WebUtility.UrlEncode(email)}&" + $"id={id}");
         }
 
         #endregion
@@ -76,6 +77,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
             var client = new HttpClient(clientHandler);
 
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
+            if (!response.IsSuccessStatusCode) return response;
             int.TryParse(await response.Content.ReadAsStringAsync(), out int companyId);
 
             var file = new UploadedFileDTO()
@@ -104,7 +106,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
         {
             var client = new HttpClient(clientHandler);
 
-            string requestUrl = ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getCompaniesFilesNames?email={email}&companyIds={string.Join("&companyIds=", companyIds)}";
+            string requestUrl = ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getCompaniesFilesNames?email={WebUtility.UrlEncode(email)}&companyIds={string.Join("&companyIds=", companyIds)}";
 
             HttpRequestMessage requestMessage = new HttpRequestMessage(HttpMethod.Get, requestUrl);
 
@@ -121,6 +123,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
             var client = new HttpClient(clientHandler);
 
             var response = await Companies.Companies.GetCompanyId(email, bulstat);
+            if (!response.IsSuccessStatusCode) return response;
             int.TryParse(await response.Content.ReadAsStringAsync(), out int companyId);
 
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email)));
@@ -144,8 +147,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
         {
             var client = new HttpClient(clientHandler);
 
-            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy") : ((DateTime)fromDate).ToString("dd/MM/yyyy");
-            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy") : ((DateTime)toDate).ToString("dd/MM/yyyy");
+            var fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : ((DateTime)fromDate).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : ((DateTime)toDate).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             string requestUrl = ConnectionConsts.DocumentsExchangeIPAddress + $"api/files/getUploadedFilesInfoReport?fromDate={fDate}&toDate={tDate}";
 
@@ -165,7 +168,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
 
             clientHandler.ServerCertificateCustomValidationCallback = (sender, cert, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; };
 
-            var client = new HttpClient(clientHandler);
+            using var client = new HttpClient(clientHandler);
 
             return await client.GetAsync(ConnectionConsts.DocumentsExchangeIPAddress + "api/files/getFilesCount");
         }

@@ -59,7 +59,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
 
             if (documents == null) return new HttpResponseMessage(HttpStatusCode.BadRequest);
 
-            var content = new StringContent(documents, Encoding.UTF8, "text/xml");
+            var content = new StringContent(documents, Encoding.UTF8, "application/json");
 
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email)));
             if (!string.IsNullOrEmpty(companyEIK))

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Threading.Tasks;
 using Telbebex.TransferFiles.Tools.Helpers;
 using Telbebex.TransferFiles.Tools.Models.Companies;
@@ -12,8 +13,6 @@ namespace Telbebex.TransferFiles.Tools.Services.Connections
     /// </summary>
     public static class Connection
     {
-        private static HubConnection connection;
-
         /// <summary>
         /// Upload file to TEE.API
         /// </summary>
@@ -23,8 +22,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Connections
         /// <param name="uploadedFile">The file itself</param>
         public static async Task UploadFileAsync(string username, string bulstat, int fileId, UploadedFileDTO uploadedFile)
         {
-            connection = new HubConnectionBuilder()
-                .WithUrl(ConnectionConsts.DocumentsExchangeIPAddress + "filehub?username=" + username)
+            await using var connection = new HubConnectionBuilder()
+                .WithUrl(ConnectionConsts.DocumentsExchangeIPAddress + "filehub?username=" + WebUtility.UrlEncode(username))
                 .WithAutomaticReconnect()
                 .Build();
 
@@ -41,8 +40,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Connections
         /// <param name="company">информация за фирмата</param>
         public static async Task AddCompanyAsync(string username, CompanyDTO company)
         {
-            connection = new HubConnectionBuilder()
-                .WithUrl(ConnectionConsts.BundleIPAddress + "companyhub?username=" + username)
+            await using var connection = new HubConnectionBuilder()
+                .WithUrl(ConnectionConsts.BundleIPAddress + "companyhub?username=" + WebUtility.UrlEncode(username))
                 .WithAutomaticReconnect()
                 .Build();
 
@@ -58,8 +57,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Connections
         /// <param name="name">наименование на фирмата</param>
         public static async Task DeleteCompanyAsync(string username, string bulstat, string name)
         {
-            connection = new HubConnectionBuilder()
-                .WithUrl(ConnectionConsts.BundleIPAddress + "companyhub?username=" + username)
+            await using var connection = new HubConnectionBuilder()
+                .WithUrl(ConnectionConsts.BundleIPAddress + "companyhub?username=" + WebUtility.UrlEncode(username))
                 .WithAutomaticReconnect()
                 .Build();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography.X509Certificates;
@@ -98,6 +99,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             var response = await Companies.Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
 
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
@@ -116,6 +118,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             var response = await Companies.Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
 
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
@@ -134,6 +137,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             var response = await Companies.Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
 
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
@@ -153,6 +157,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             var response = await Companies.Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
 
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
@@ -207,7 +212,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
             var client = new HttpClient(clientHandler);
 
             return await client.GetAsync(
-                ConnectionConsts.TransferFilesIPAddress + $"api/transferdocuments/getNotDownloadedDocIds?email={email}&companyEIK={companyEIK}&senderProgramType={senderProgramType}&downloadedProgramType={downloadedProgramType}"
+                ConnectionConsts.TransferFilesIPAddress + $"api/transferdocuments/getNotDownloadedDocIds?email={WebUtility.UrlEncode(email)}&companyEIK={companyEIK}&senderProgramType={senderProgramType}&downloadedProgramType={downloadedProgramType}"
                 );
         }
     }

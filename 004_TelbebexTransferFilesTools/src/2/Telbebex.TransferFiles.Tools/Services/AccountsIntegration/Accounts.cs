@@ -33,7 +33,7 @@ public class Accounts
 
         TransferData transferData = (TransferData)serializer.Deserialize(reader);
 
-        var accounts = transferData.Accounts.ToList();
+        var accounts = transferData.Accounts?.ToList() ?? new List<AccountDTO>();
 
         return accounts;
     }
@@ -44,7 +44,7 @@ public class Accounts
 
         using (var stringWriter = new MemoryStream())
         {
-            using (var textWriter = new StreamWriter(stringWriter, Encoding.UTF8))
+            using (var textWriter = new StreamWriter(stringWriter, new UTF8Encoding(false)))
             {
                 var xmlSerializer = new XmlSerializer(typeof(TransferData));
 
@@ -185,23 +185,19 @@ public class Accounts
 
     public static async Task SendAddAccountsAsync(int companyId, List<AccountDTO> accounts)
     {
-        var connection = new HubConnectionBuilder().WithUrl(ConnectionConsts.TransferFilesIPAddress + $"hubs/accounts?companyId={companyId}").WithAutomaticReconnect().Build();
+        await using var connection = new HubConnectionBuilder().WithUrl(ConnectionConsts.TransferFilesIPAddress + $"hubs/accounts?companyId={companyId}").WithAutomaticReconnect().Build();
 
         await connection.StartAsync();
 
         await connection.InvokeAsync("AddAccounts", companyId, accounts);
-
-        await connection.DisposeAsync();
     }
 
     public static async Task SendDeleteAccountAsync(int companyId, string accountNumber, bool isEuro = false)
     {
-        var connection = new HubConnectionBuilder().WithUrl(ConnectionConsts.TransferFilesIPAddress + $"hubs/accounts?companyId={companyId}").WithAutomaticReconnect().Build();
+        await using var connection = new HubConnectionBuilder().WithUrl(ConnectionConsts.TransferFilesIPAddress + $"hubs/accounts?companyId={companyId}").WithAutomaticReconnect().Build();
 
         await connection.StartAsync();
 
         await connection.InvokeAsync("DeleteAccount", companyId, accountNumber, isEuro);
-
-        await connection.DisposeAsync();
     }
 }

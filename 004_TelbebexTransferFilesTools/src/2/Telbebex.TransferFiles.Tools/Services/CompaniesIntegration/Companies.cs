@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Telbebex.TransferFiles.Tools.Helpers;
@@ -26,7 +27,7 @@ public static class Companies
     public static async Task<HttpResponseMessage> GetCompaniesByEmailAndRole(string email, string role, string ownerEmail)
     {
         var client = new HttpClient(clientHandler);
-        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/GetCompaniesByEmailAndRole?email=" + email + "&role=" + role + "&ownerEmail=" + ownerEmail);
+        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/GetCompaniesByEmailAndRole?email=" + WebUtility.UrlEncode(email) + "&role=" + WebUtility.UrlEncode(role) + "&ownerEmail=" + WebUtility.UrlEncode(ownerEmail));
         return response;
     }
 
@@ -48,7 +49,7 @@ public static class Companies
     public static async Task<HttpResponseMessage> GetUsersForCompany(string email, string companyEIK)
     {
         var client = new HttpClient(clientHandler);
-        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/getCompanyEmails?email=" + email + "&companyEIK=" + companyEIK);
+        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/getCompanyEmails?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
         return response;
     }
 
@@ -67,14 +68,14 @@ public static class Companies
     public static async Task<HttpResponseMessage> GetCompanyId(string email, string companyEIK)
     {
         var client = new HttpClient(clientHandler);
-        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/GetCompanyId?email=" + email + "&companyEIK=" + companyEIK);
+        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/GetCompanyId?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
         return response;
     }
 
     public static async Task<int> GetCompanyIdAsIntAsync(string email, string companyEIK)
     {
         var client = new HttpClient(clientHandler);
-        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/GetCompanyId?email=" + email + "&companyEIK=" + companyEIK);
+        var response = await client.GetAsync(ConnectionConsts.BundleIPAddress + "api/companies/GetCompanyId?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
         string companyIdStr = await response.Content.ReadAsStringAsync();
         if (int.TryParse(companyIdStr, out int companyId))
             return companyId;
@@ -118,7 +119,7 @@ public static class Companies
         var client = new HttpClient(clientHandler);
         client.BaseAddress = new Uri(ConnectionConsts.BundleIPAddress + "api/companies/");
 
-        using var response = await client.GetAsync("checkifCompanyExistsForUser?email=" + email + "&companyEIK=" + companyEIK);
+        using var response = await client.GetAsync("checkifCompanyExistsForUser?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
 
         return response.IsSuccessStatusCode;
     }
@@ -128,7 +129,7 @@ public static class Companies
         var client = new HttpClient(clientHandler);
         client.BaseAddress = new Uri(ConnectionConsts.BundleIPAddress + "api/companies/");
 
-        using var response = await client.GetAsync("checkifCompanyExistsForOtherUser?email=" + email + "&companyEIK=" + companyEIK);
+        using var response = await client.GetAsync("checkifCompanyExistsForOtherUser?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
 
         return response.IsSuccessStatusCode;
     }
@@ -138,7 +139,7 @@ public static class Companies
         var client = new HttpClient(clientHandler);
         client.BaseAddress = new Uri(ConnectionConsts.BundleIPAddress + "api/companies/");
 
-        using var response = await client.GetAsync("isUserCompanyAdmin?email=" + email + "&companyEIK=" + companyEIK);
+        using var response = await client.GetAsync("isUserCompanyAdmin?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
 
         return response.IsSuccessStatusCode;
     }
@@ -148,7 +149,7 @@ public static class Companies
         var client = new HttpClient(clientHandler);
         client.BaseAddress = new Uri(ConnectionConsts.BundleIPAddress + "api/companies/");
 
-        using var response = await client.GetAsync("isUserCompanyOwner?email=" + email + "&companyEIK=" + companyEIK);
+        using var response = await client.GetAsync("isUserCompanyOwner?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
 
         return response.IsSuccessStatusCode;
     }
@@ -158,7 +159,7 @@ public static class Companies
         var client = new HttpClient(clientHandler);
         client.BaseAddress = new Uri(ConnectionConsts.BundleIPAddress + "api/companies/");
 
-        await client.GetAsync("leaveCompany?email=" + email + "&companyEIK=" + companyEIK);
+        await client.GetAsync("leaveCompany?email=" + WebUtility.UrlEncode(email) + "&companyEIK=" + companyEIK);
     }
 
     public static async Task<HttpResponseMessage> SendJoinCompanyRequest(string email, string companyEIK, string userToJoin)
@@ -196,7 +197,7 @@ public static class Companies
         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(email)));
         client.DefaultRequestHeaders.Add("CompanyEIK", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(companyEIK)));
 
-        var request = new HttpRequestMessage(HttpMethod.Post, ConnectionConsts.BundleIPAddress + "api/companies/ApproveEmployeeForCompany?employeeEmail=" + employeeEmail);
+        var request = new HttpRequestMessage(HttpMethod.Post, ConnectionConsts.BundleIPAddress + "api/companies/ApproveEmployeeForCompany?employeeEmail=" + WebUtility.UrlEncode(employeeEmail));
 
         await client.SendAsync(request);
     }
@@ -208,7 +209,7 @@ public static class Companies
         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(email)));
         client.DefaultRequestHeaders.Add("CompanyEIK", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(companyEIK)));
 
-        var request = new HttpRequestMessage(HttpMethod.Post, ConnectionConsts.BundleIPAddress + "api/companies/DeleteEmployeeFromCompany?employeeEmail=" + employeeEmail);
+        var request = new HttpRequestMessage(HttpMethod.Post, ConnectionConsts.BundleIPAddress + "api/companies/DeleteEmployeeFromCompany?employeeEmail=" + WebUtility.UrlEncode(employeeEmail));
 
         var response = await client.SendAsync(request);
 

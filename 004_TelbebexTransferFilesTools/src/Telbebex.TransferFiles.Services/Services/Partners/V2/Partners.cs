@@ -5,6 +5,7 @@ using Telbebex.TransferFiles.Tools.Services.Companies;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -29,7 +30,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners.V2
             {
                 var data = (TransferData)serializer.Deserialize(sr);
 
-                return data.ServicePartners.ToList();
+                return data.ServicePartners?.ToList() ?? new List<ServicePartner>();
             }
         }
 
@@ -38,7 +39,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners.V2
             TransferData transferData = new TransferData() { ServicePartners = partners.ToArray() };
             using (MemoryStream ms = new MemoryStream())
             {
-                using (StreamWriter sw = new StreamWriter(ms, Encoding.UTF8))
+                using (StreamWriter sw = new StreamWriter(ms, new UTF8Encoding(false)))
                 {
                     XmlSerializer mySerializer = new XmlSerializer(typeof(TransferData));
                     mySerializer.Serialize(sw, transferData);
@@ -52,6 +53,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners.V2
             if (servicePartners != null)
             {
                 var response = await Companies.Companies.GetCompanyId(servicePartners.Email, servicePartners.CompanyEIK);
+                if (!response.IsSuccessStatusCode) return response;
                 servicePartners.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
                 var content = new StringContent(JsonConvert.SerializeObject(servicePartners), Encoding.UTF8, "application/json");
 
@@ -68,17 +70,17 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners.V2
         public static async Task<HttpResponseMessage> GetLightPartners(this HttpClient client,string companyEIK, int documentsCount = 0, DateTime? fromDate = null,
             DateTime? toDate = null, string partnerName = null, string personInChargeName = null, string employees = null, string orderBy="Name")
         {
-            var fDate = fromDate != null ? ((DateTime)fromDate).ToString("dd/MM/yyyy") : DateTime.MinValue.ToString("dd/MM/yyyy");
-            var tDate = toDate != null ? ((DateTime)toDate).ToString("dd/MM/yyyy") : DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy");
+            var fDate = fromDate != null ? ((DateTime)fromDate).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var tDate = toDate != null ? ((DateTime)toDate).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             var requestUrl = $"{ConnectionConsts.TransferFilesIPAddress}api/v2/partners/partnersWithFilter?" +
                 $"companyId={companyEIK}&" +
                 $"pageIndex={documentsCount}&" +
                 $"pageSize={pageSize}&" +
                 $"fromDate={fDate}&toDate={tDate}&" +
-                $"partnerName={partnerName}&" +
-                $"personInChargeName={personInChargeName}&" +
-                $"employees={employees}&" +
+                $"partnerName={WebUtility.UrlEncode(partnerName)}&" +
+                $"personInChargeName={WebUtility.UrlEncode(personInChargeName)}&" +
+                $"employees={WebUtility.UrlEncode(employees)}&" +
                 $"orderBy={orderBy}";
 
 
@@ -137,12 +139,12 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners.V2
 
         public static async Task<HttpResponseMessage> GetWithExtenderFilter(this HttpClient client, string companyEIK, string partnerName)
         {
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/withExetendedFilter?companyEIK={companyEIK}&partnerName={partnerName}");
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/withExetendedFilter?companyEIK={companyEIK}&partnerName={WebUtility.UrlEncode(partnerName)}");
         }
 
         public static async Task<HttpResponseMessage> GetServicePartners(this HttpClient client, string companyEIK, string format, string programId, string productIdentifitier, string partnerName)
         {
-            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/byProgramIdFilter?companyEIK={companyEIK}&format={format}&programId={programId}&productIdentifitier={productIdentifitier}&partnerName={partnerName}");
+            return await client.GetAsync($"{ConnectionConsts.TransferFilesIPAddress}api/partners/byProgramIdFilter?companyEIK={companyEIK}&format={format}&programId={programId}&productIdentifitier={WebUtility.UrlEncode(productIdentifitier)}&partnerName={WebUtility.UrlEncode(partnerName)}");
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accountings
             XmlSerializer xmlDeserializer = new XmlSerializer(typeof(TransferData));
             var reader = new StringReader(xml);
             var transferData = (TransferData)xmlDeserializer.Deserialize(reader);
-            return transferData.Accountings.ToList();
+            return transferData.Accountings?.ToList() ?? new List<AccountingDTO>();
         }
 
         public static string Serialize(List<AccountingDTO> documents)
@@ -45,7 +45,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accountings
 
             using (var memoryStream = new MemoryStream())
             {
-                using (StreamWriter writer = new StreamWriter(memoryStream, Encoding.UTF8))
+                using (StreamWriter writer = new StreamWriter(memoryStream, new UTF8Encoding(false)))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(TransferData));
                     xmlSerializer.Serialize(writer, transferData);
@@ -60,6 +60,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accountings
 
             var response = await Companies.Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
 
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
@@ -73,6 +74,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accountings
 
             var response = await Companies.Companies.GetCompanyId(filter.Email, filter.CompanyEIK);
 
+            if (!response.IsSuccessStatusCode) return response;
             filter.CompanyId = int.Parse(await response.Content.ReadAsStringAsync());
 
             var content = new StringContent(JsonConvert.SerializeObject(filter), Encoding.UTF8, "application/json");
@@ -94,6 +96,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Accountings
                 if (!string.IsNullOrEmpty(companyEIK))
                 {
                     var response = await Companies.Companies.GetCompanyId(email, companyEIK);
+
+                    if (!response.IsSuccessStatusCode) return response;
 
                     string companyId = await response.Content.ReadAsStringAsync();
 

@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using Telbebex.TransferFiles.Tools.Helpers;
 using Telbebex.TransferFiles.Tools.Models.Documents;
@@ -29,7 +31,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
             var serializer = new XmlSerializer(typeof(TransferData));
             var reader = new StringReader(xml);
             var transferData = (TransferData)serializer.Deserialize(reader);
-            return transferData.ServiceGoods.ToList();
+            return transferData.ServiceGoods?.ToList() ?? new List<ServiceGood>();
         }
 
         public static string Serialize(List<ServiceGood> goods)
@@ -38,7 +40,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
 
             using (var memoryStream = new MemoryStream())
             {
-                using (var streamWriter = new StreamWriter(memoryStream, System.Text.Encoding.UTF8))
+                using (var streamWriter = new StreamWriter(memoryStream, new System.Text.UTF8Encoding(false)))
                 {
                     var serializer = new XmlSerializer(typeof(TransferData));
                     serializer.Serialize(streamWriter, transferData);
@@ -77,7 +79,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             string companyId = await response.Content.ReadAsStringAsync();
-            var responseMessage = await client.GetAsync(ConnectionConsts.TransferFilesIPAddress + "api/goods/delete?email=" + email + "&companyId=" + companyId + $"&id={id}");
+            var responseMessage = await client.GetAsync(ConnectionConsts.TransferFilesIPAddress + "api/goods/delete?email=" + WebUtility.UrlEncode(email) + "&companyId=" + companyId + $"&id={id}");
             return responseMessage;
         }
 
@@ -127,7 +129,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             string companyId = await response.Content.ReadAsStringAsync();
-            var request = new HttpRequestMessage(HttpMethod.Get, ConnectionConsts.TransferFilesIPAddress + "api/goods/importedGoodsForFilter?email=" + email + "&companyId=" + companyId);
+            var request = new HttpRequestMessage(HttpMethod.Get, ConnectionConsts.TransferFilesIPAddress + "api/goods/importedGoodsForFilter?email=" + WebUtility.UrlEncode(email) + "&companyId=" + companyId);
 
             using (request)
             {
@@ -139,19 +141,19 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
 
         public static async Task<HttpResponseMessage> GetLight(string email, string companyEIK, int documentsCount = 0, DateTime? fromDate = null, DateTime? toDate = null, string goodName = null, string orderBy = "Name")
         {
-            string fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy") : fromDate.Value.ToString("dd/MM/yyyy");
-            string tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy") : toDate.Value.ToString("dd/MM/yyyy");
+            string fDate = fromDate == null ? DateTime.MinValue.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : fromDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            string tDate = toDate == null ? DateTime.MaxValue.AddDays(-5).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : toDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             var client = new HttpClient(clientHandler);
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             string companyId = await response.Content.ReadAsStringAsync();
-            var responseMessage = await client.GetAsync(ConnectionConsts.TransferFilesIPAddress + "api/goods/goodsWithFilter?email=" + email +
+            var responseMessage = await client.GetAsync(ConnectionConsts.TransferFilesIPAddress + "api/goods/goodsWithFilter?email=" + WebUtility.UrlEncode(email) +
                     "&companyId=" + companyId +
                     $"&pageIndex={documentsCount}&" +
                     $"pageSize={pageSize}&" +
                     $"fromDate={fDate}&" +
                     $"toDate={tDate}&" +
-                    "goodName=" + goodName +
+                    "goodName=" + WebUtility.UrlEncode(goodName) +
                     "&orderBy=" + orderBy);
             return responseMessage;
         }

@@ -2,6 +2,7 @@ using Telbebex.TransferFiles.Tools.Helpers;
 using Telbebex.TransferFiles.Tools.Models.Iris;
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -30,9 +31,9 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
 
             string queryFilter = string.Empty;
             if (!string.IsNullOrWhiteSpace(country))
-                queryFilter = "&country=" + country;
+                queryFilter = "&country=" + WebUtility.UrlEncode(country);
 
-            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/banks?email={email}&bulstat={bulstat}{queryFilter}&version={version}");
+            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/banks?email={WebUtility.UrlEncode(email)}&bulstat={bulstat}{queryFilter}&version={version}");
             return response;
         }
 
@@ -63,7 +64,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password)));
 
-            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/ibans?email={email}&bulstat={bulstat}&version={version}");
+            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/ibans?email={WebUtility.UrlEncode(email)}&bulstat={bulstat}&version={version}");
             return response;
         }
 
@@ -80,7 +81,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             var request = new HttpRequestMessage()
             {
                 Method = HttpMethod.Delete,
-                RequestUri = new Uri(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/iban?ibanId={ibanId}&email={email}&bulstat={bulstat}&version={version}")
+                RequestUri = new Uri(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/iban?ibanId={ibanId}&email={WebUtility.UrlEncode(email)}&bulstat={bulstat}&version={version}")
             };
 
             using (request)
@@ -100,7 +101,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password)));
 
-            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/balance?ibanId={ibanId}&email={email}&bulstat={bulstat}&version={version}");
+            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/balance?ibanId={ibanId}&email={WebUtility.UrlEncode(email)}&bulstat={bulstat}&version={version}");
             return response;
         }
 
@@ -124,7 +125,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (queryFilters.Count > 0)
                 query = "&" + string.Join("&", queryFilters);
 
-            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/transactions?ibanId={ibanId}&email={email}&bulstat={bulstat}&version={version}" + query);
+            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/transactions?ibanId={ibanId}&email={WebUtility.UrlEncode(email)}&bulstat={bulstat}&version={version}" + query);
             return response;
         }
 
@@ -148,7 +149,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (queryFilters.Count > 0)
                 query = "&" + string.Join("&", queryFilters);
 
-            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/obb-transactions?ibanId={ibanId}&email={email}&bulstat={bulstat}&version={version}" + query);
+            var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + $"api/v1/bankAccounts/obb-transactions?ibanId={ibanId}&email={WebUtility.UrlEncode(email)}&bulstat={bulstat}&version={version}" + query);
             return response;
         }
 
@@ -165,7 +166,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             var request = new HttpRequestMessage()
             {
                 Method = HttpMethod.Delete,
-                RequestUri = new Uri(ConnectionConsts.IrisIPAddress + "api/v1/bankAccounts/pendingIban?iban=" + iban + "&email=" + email + "&bulstat=" + bulstat)
+                RequestUri = new Uri(ConnectionConsts.IrisIPAddress + "api/v1/bankAccounts/pendingIban?iban=" + iban + "&email=" + WebUtility.UrlEncode(email) + "&bulstat=" + bulstat)
             };
 
             using (request)

@@ -1,6 +1,7 @@
 using Telbebex.TransferFiles.Tools.Helpers;
 using Telbebex.TransferFiles.Tools.Models.Iris;
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -29,7 +30,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
 
             var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(signupDTO), Encoding.UTF8, "application/json");
 
-            var response = await client.PostAsync(ConnectionConsts.IrisIPAddress + $"api/users/signup?email={email}&version={version}", content);
+            var response = await client.PostAsync(ConnectionConsts.IrisIPAddress + $"api/users/signup?email={WebUtility.UrlEncode(email)}&version={version}", content);
             return response;
         }
 
@@ -43,7 +44,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password)));
 
-            using var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + "api/users/isIrisUser?email=" + email + "&bulstat=" + bulstat);
+            using var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + "api/users/isIrisUser?email=" + WebUtility.UrlEncode(email) + "&bulstat=" + bulstat);
             return response.IsSuccessStatusCode;
         }
 
@@ -57,7 +58,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password)));
 
-            using var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + "api/users/isUserEnabled?email=" + email + "&bulstat=" + bulstat);
+            using var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + "api/users/isUserEnabled?email=" + WebUtility.UrlEncode(email) + "&bulstat=" + bulstat);
             return response.IsSuccessStatusCode;
         }
 
@@ -68,7 +69,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
                 Timeout = TimeSpan.FromMinutes(3.5)
             };
 
-            var response = await client.PostAsync(ConnectionConsts.BundleIPAddress + "api/emails/EnableIrisEmail?email=" + email + "&bulstat=" + bulstat, null);
+            var response = await client.PostAsync(ConnectionConsts.BundleIPAddress + "api/emails/EnableIrisEmail?email=" + WebUtility.UrlEncode(email) + "&bulstat=" + bulstat, null);
             return response;
         }
 
@@ -79,7 +80,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
                 Timeout = TimeSpan.FromMinutes(3.5)
             };
 
-            var response = await client.PostAsync(ConnectionConsts.IrisIPAddress + "api/users/getIdentificationURL?email=" + email + "&bulstat=" + bulstat, null);
+            var response = await client.PostAsync(ConnectionConsts.IrisIPAddress + "api/users/getIdentificationURL?email=" + WebUtility.UrlEncode(email) + "&bulstat=" + bulstat, null);
             return response;
         }
 
@@ -93,7 +94,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Iris
             if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password)));
 
-            using var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + "api/users/isUserIdentified?email=" + email + "&bulstat=" + bulstat);
+            using var response = await client.GetAsync(ConnectionConsts.IrisIPAddress + "api/users/isUserIdentified?email=" + WebUtility.UrlEncode(email) + "&bulstat=" + bulstat);
             return response.IsSuccessStatusCode;
         }
     }

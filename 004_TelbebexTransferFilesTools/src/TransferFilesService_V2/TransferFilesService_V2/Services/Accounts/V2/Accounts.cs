@@ -20,7 +20,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accounts.V2
             XmlSerializer xmlDeserializer = new XmlSerializer(typeof(TransferData));
             var reader = new StringReader(xml);
             var transferData = (TransferData)xmlDeserializer.Deserialize(reader);
-            return transferData.Accounts.ToList();
+            return transferData.Accounts?.ToList() ?? new List<AccountDTO>();
         }
 
         public static string Serialize(List<AccountDTO> accounts)
@@ -32,7 +32,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accounts.V2
 
             using (var memoryStream = new MemoryStream())
             {
-                using (StreamWriter writer = new StreamWriter(memoryStream, Encoding.UTF8))
+                using (StreamWriter writer = new StreamWriter(memoryStream, new UTF8Encoding(false)))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(TransferData));
                     xmlSerializer.Serialize(writer, transferData);
@@ -93,7 +93,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Accounts.V2
             if (string.IsNullOrEmpty(accountNumber))
                 return new HttpResponseMessage(HttpStatusCode.BadRequest);
 
-            return await client.DeleteAsync($"{ConnectionConsts.TransferFilesIPAddress}api/v2/accounts?companyEIK={companyEIK}/{WebUtility.UrlEncode(accountNumber)}");
+            return await client.DeleteAsync($"{ConnectionConsts.TransferFilesIPAddress}api/v2/accounts/{WebUtility.UrlEncode(accountNumber)}?companyEIK={companyEIK}");
         }
 
         public static async Task<HttpResponseMessage> DeleteAccount(this HttpClient client, string accountNumber, string companyEIK, bool isEuro)
