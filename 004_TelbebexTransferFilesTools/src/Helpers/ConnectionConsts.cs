@@ -44,6 +44,9 @@ namespace Telbebex.TransferFiles.Tools.Helpers
                     SubscriptionsIPAddress = @"http://192.168.60.58/subscriptions/";
                     IrisIPAddress = @"http://192.168.60.58/iris/";
                     IrisSolutionsIPAddress = @"https://developer.sandbox.irispay.bg/";
+                    IrisIdentificationHash = "https://id.infn.dev/";
+                    IrisAgentHash = "<IRIS_AGENT_HASH>";
+                    SsoIPAddress = @"http://192.168.60.78:8081/sso/";
                     break;
 
                 case "Development":
@@ -69,6 +72,7 @@ namespace Telbebex.TransferFiles.Tools.Helpers
                     IrisSolutionsIPAddress = @"https://developer.sandbox.irispay.bg/";
                     IrisIdentificationHash = "https://id.infn.dev/";
                     IrisAgentHash = "<IRIS_AGENT_HASH>";
+                    SsoIPAddress = @"http://203.0.113.36:9801/sso/";
                     break;
 
                 default:

@@ -14,9 +14,9 @@ namespace Telbebex.TransferFiles.Tools.Helpers
             if (!string.IsNullOrEmpty(date))
             {
                 DateTime dt;
-                DateTime.TryParseExact(date.ToString(), DateTimeFormat,
-                    CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
-                return dt;
+                if (DateTime.TryParseExact(date.ToString(), DateTimeFormat,
+                    CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+                    return dt;
             }
 
             return null;
@@ -32,9 +32,9 @@ namespace Telbebex.TransferFiles.Tools.Helpers
             if (!string.IsNullOrEmpty(date))
             {
                 DateTime dt;
-                DateTime.TryParseExact(date.ToString(), DateFormat,
-                    CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
-                return dt;
+                if (DateTime.TryParseExact(date.ToString(), DateFormat,
+                    CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+                    return dt;
             }
 
             return null;

@@ -52,7 +52,8 @@ namespace Telbebex.Tests.TransferFiles
             Assert.Equal(moment.Date, DateTimeParser.ParseServiceFormatStringToDate("12/10/2026"));
             Assert.Equal("10.12.2026 15:04:05", DateTimeParser.ParseDateTimeToOldFormatedString(moment));
             Assert.Null(DateTimeParser.ParseServiceFormatStringToDate(""));
-            Assert.Equal(DateTime.MinValue, DateTimeParser.ParseServiceFormatStringToDate("2026-12-10"));
+            Assert.Null(DateTimeParser.ParseServiceFormatStringToDate("2026-12-10"));
+            Assert.Null(DateTimeParser.ParseServiceFormatStringToDateTime("10.12.2026 15:04:05"));
         }
 
         [Fact]

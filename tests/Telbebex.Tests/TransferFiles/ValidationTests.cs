@@ -11,12 +11,12 @@ namespace Telbebex.Tests.TransferFiles
     public class ValidationTests
     {
         /// <summary>
-        /// Validates as a caller validates an incoming document, under a culture with the given decimal separator.
+        /// Validates as a caller validates an incoming document, under a culture (invariant by default) with the given decimal separator.
         /// </summary>
-        private static string[] Validate(object instance, string decimalSeparator = ".")
+        private static string[] Validate(object instance, string decimalSeparator = ".", string cultureName = "")
         {
             CultureInfo before = CultureInfo.CurrentCulture;
-            var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            var culture = (CultureInfo)CultureInfo.GetCultureInfo(cultureName).Clone();
             culture.NumberFormat.NumberDecimalSeparator = decimalSeparator;
             CultureInfo.CurrentCulture = culture;
             try
@@ -58,6 +58,15 @@ namespace Telbebex.Tests.TransferFiles
         }
 
         [Fact]
+        public void DatesAndHoursTakeTheServiceFormatUnderABulgarianCulture()
+        {
+            ServiceDocument document = Document("24.12.2026 15:04:05", null, "120,50");
+
+            Assert.Empty(Validate(document, ",", "bg-BG"));
+            Assert.Equal("12/24/2026 03:04:05 PM", document.Date);
+        }
+
+        [Fact]
         public void ValuesAlreadyInTheServiceFormatsStay()
         {
             ServiceDocument document = Document("12/10/2026 03:04:05 PM", "12/24/2026", "120.50");
@@ -79,7 +88,7 @@ namespace Telbebex.Tests.TransferFiles
 
             detail.Qtty = "2";
             Assert.Equal(Enumerable.Repeat("Разделителният символ ' не е валиден", 4), Validate(detail, "'"));
-            Assert.Equal("", detail.Qtty);
+            Assert.Equal("2", detail.Qtty);
         }
 
         [Fact]

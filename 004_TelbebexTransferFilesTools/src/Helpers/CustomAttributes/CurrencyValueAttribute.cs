@@ -13,7 +13,7 @@ namespace Telbebex.TransferFiles.Tools.Helpers.CustomAttributes
             if (value == null)
                 return ValidationResult.Success;
 
-            var numberAsString = string.Empty;
+            var numberAsString = value.ToString();
 
             try
             {

@@ -27,9 +27,9 @@ namespace Telbebex.TransferFiles.Tools.Helpers.CustomAttributes
                 var dateTimeResult = new DateTime(splitedDateOnly[2], splitedDateOnly[1], splitedDateOnly[0],
                     splitedTimeOnly[0], splitedTimeOnly[1], splitedTimeOnly[2]);
 
-                var formatedDate = dateTimeResult.ToString(DateTimeParser.DateTimeFormat);
+                var formatedDate = dateTimeResult.ToString(DateTimeParser.DateTimeFormat, CultureInfo.InvariantCulture);
                 DateTime dt;
-                if (DateTime.TryParse(formatedDate, CultureInfo.CurrentCulture,
+                if (DateTime.TryParse(formatedDate, CultureInfo.InvariantCulture,
                     DateTimeStyles.AdjustToUniversal, out dt))
                 {
 

@@ -16,8 +16,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Redis
     {
         private readonly IDatabase _db;
         private readonly ISubscriber _subscriber;
-        private static string _redisKeyPrefix;
-        private static string _redisKeyAllPrefix;
+        private string _redisKeyPrefix;
+        private string _redisKeyAllPrefix;
 
         public RedisService(IConfiguration configuration, string redisKeyPrefix, string redisKeyAllPrefix)
         {
@@ -93,10 +93,10 @@ namespace Telbebex.TransferFiles.Tools.Services.Redis
                             indexedKeys[baseKey] = new HashSet<string>();
                         indexedKeys[baseKey].Add(id);
                     }
-
-                    // Publish added event
-                    tasks.Add(batch.PublishAsync(RedisChannel.Literal(_redisKeyPrefix + ":added"), json));
                 }
+
+                // Publish added event
+                tasks.Add(batch.PublishAsync(RedisChannel.Literal(_redisKeyPrefix + ":added"), json));
             }
 
             // Update global ID list
@@ -213,6 +213,9 @@ namespace Telbebex.TransferFiles.Tools.Services.Redis
 
         public async Task<bool> RemoveByKeysAsync(List<string> keys)
         {
+            if (!(await Task.WhenAll(keys.Select(key => _db.KeyExistsAsync(GetKey(key))))).All(exists => exists))
+                return false;
+
             foreach (var key in keys)
             {
                 var recordKey = GetKey(key);

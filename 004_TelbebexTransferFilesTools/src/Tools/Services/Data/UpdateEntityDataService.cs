@@ -27,7 +27,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Data
                 .Where(p => p.GetCustomAttributes(typeof(T), false).Length > 0)
                 .ToList();
 
-            foreach (var prop in oldProps)
+            foreach (var prop in oldProps.Where(p => newProps.Any(n => n.Name == p.Name)))
             {
                 prop.SetValue(oldObject, newProps.FirstOrDefault(p => p.Name == prop.Name).GetValue(newObject));
             }
