@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Xml.Linq;
@@ -137,6 +138,26 @@ namespace Telbebex.Tests.DataExchange
             Assert.Equal("F:98305", next.Cells[(3, 2)]);
             Assert.Equal(3, Info<int>(info, "LastRow"));
             Assert.True(Info<bool>(info, "IsMultiSheetsExport"));
+        }
+
+        [Fact]
+        public void TablesThatPassTheRowLimitBelowTheFirstRowKeepEveryRowWithTitlesAndDateFormat()
+        {
+            var table = Table(("Date", typeof(DateTime)));
+            for (int i = 0; i < 65535; i++)
+            {
+                table.Rows.Add(new DateTime(2026, 3, 15).AddDays(i % 2));
+            }
+
+            var first = RecordingSheet.Create("Sheet1");
+
+            FillTable(first, table, 3, 1, new List<ExcelExportColumn> { new ExcelExportColumn("Date", 1, ExcelExportColumnType.DateTime) });
+
+            // rows 3 to 65536 on the first sheet below its title, the last row on the next sheet, all in the date format
+            Assert.Equal("L:Date", first.Cells[(2, 1)]);
+            Assert.Equal("D:" + new DateTime(2026, 3, 15).ToString("dd/MM/yyyy"), first.Workbook[1].Cells[(1, 1)]);
+            Assert.Equal(new[] { "DD/MM/YYYY" }, first.Formats.Distinct());
+            Assert.Equal(new[] { "DD/MM/YYYY" }, first.Workbook[1].Formats);
         }
 
         private class Service : ExcelExportService

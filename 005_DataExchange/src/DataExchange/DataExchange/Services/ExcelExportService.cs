@@ -222,7 +222,7 @@ namespace Telbebex.Framework.DataExchange.Services
                 this.wbk = null;
                 await this.container.Resolve<IDispatcherThreadService>().InvokeAsync(еxportMethod);
             }
-            catch (AggregateException)
+            catch (Exception)
             {
                 this.container.Resolve<IDialogWindowManagerService>().ShowMessageBox(
                     Translator.GetString("strProblemExporting"),

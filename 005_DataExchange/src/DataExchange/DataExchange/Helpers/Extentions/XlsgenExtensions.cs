@@ -35,7 +35,7 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
                 return new ExcelExportInfo();
             }
 
-            return dataTable.Rows.Count < MAXXLS2003ROWCOUNT
+            return dataTable.Rows.Count + fromRow - 1 <= MAXXLS2003ROWCOUNT
                         ? FillTableInSingleSheet(sheet, dataTable, fromRow, fromColumn, formatedColumns, reuseStyle)
                         : FillTableInMultipleSheets(sheet, dataTable, fromRow, fromColumn, formatedColumns, reuseStyle);
         }
@@ -54,12 +54,23 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
             Dictionary<ExcelExportColumn, decimal> summerizableColumnsAndTotals = new Dictionary<ExcelExportColumn, decimal>();
             IDictionary<int, IXlsStyle> columnStyles = new Dictionary<int, IXlsStyle>();
             var sheetCounter = 1;
+            foreach (var column in formatedColumns)
+            {
+                if (column.Type == ExcelExportColumnType.DateTime)
+                {
+                    column.Format = DATETIMEFORMAT;
+                }
+
+                SetColumnTitle(sheet, fromRow, fromColumn, column);
+            }
+
             foreach (DataRow row in dataTable.Rows)
             {
                 if (currentRow > MAXXLS2003ROWCOUNT)
                 {
                     sheet = sheet.AddWorksheetAfter(sheetName + " " + sheetCounter);
                     sheets.Add(sheet);
+                    columnStyles.Clear();
                     sheetCounter++;
                     currentRow = 1;
                 }
@@ -337,7 +348,7 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
                 }
                 catch (Exception)
                 {
-                    sheet[rowIndex, columnIndex] = valueAsDate.Remove(valueAsDate.IndexOf(" "));
+                    sheet[rowIndex, columnIndex] = valueAsDate;
                 }
             }
             else
