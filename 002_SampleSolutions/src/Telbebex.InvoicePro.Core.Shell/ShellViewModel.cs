@@ -650,6 +650,12 @@ namespace Telbebex.InvoicePro.Core.Shell
                      this.IsBusy = false;
                      this.container.Resolve<IEventAggregator>().GetEvent<ProgressPercentChangedEvent>().Unsubscribe(this.OnProgressPercentChanged);
                      this.container.Resolve<IEventAggregator>().GetEvent<ProgressStatusChangedEvent>().Unsubscribe(this.OnProgressStatusChanged);
+                     if (obj.IsFaulted)
+                     {
+                         this.container.Resolve<IDialogWindowManagerService>().ShowMessageBox(obj.Exception.InnerException.Message, Translator.GetString("strError"), MessageBoxButton.OK, MessageBoxImage.Error);
+                         return;
+                     }
+
                      workWhenCompleted();
                  }, TaskScheduler.FromCurrentSynchronizationContext());
         }
@@ -677,17 +683,17 @@ namespace Telbebex.InvoicePro.Core.Shell
         /// </summary>
         /// <typeparam name="TResult">The type of the returning value of the long running function.</typeparam>
         /// <param name="workToDo">Background work to do.</param>
-        /// <returns>Returns the work task.</returns>
+        /// <returns>Returns the work task, completed once the busy state is cleared.</returns>
         private Task<TResult> DoWorkAsync<TResult>(Func<TResult> workToDo)
         {
             Task<TResult> workTask = Task.Factory.StartNew(workToDo);
 
-            workTask.ContinueWith((obj) =>
+            workTask = workTask.ContinueWith((obj) =>
                 {
                     this.IsBusy = false;
                     this.container.Resolve<IEventAggregator>().GetEvent<ProgressPercentChangedEvent>().Unsubscribe(this.OnProgressPercentChanged);
                     this.container.Resolve<IEventAggregator>().GetEvent<ProgressStatusChangedEvent>().Unsubscribe(this.OnProgressStatusChanged);
-                    return obj.Result;
+                    return obj.GetAwaiter().GetResult();
                 });
 
             return workTask;

@@ -138,7 +138,8 @@ namespace Telbebex.InvoicePro.Core.Shell
                 {
                     activationService.ShowSenderaLoginPage(username, password);
                 }
-            }, TaskScheduler.FromCurrentSynchronizationContext());
+            }, TaskScheduler.FromCurrentSynchronizationContext())
+            .ContinueWith((a) => HandleException(a.Exception.InnerException, "Unhandled Policy"), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
 
