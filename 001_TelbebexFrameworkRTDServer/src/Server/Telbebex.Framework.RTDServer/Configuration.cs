@@ -14,7 +14,7 @@ namespace Telbebex.Framework.RTDServer
         #region Fields
         private string configFilePath;
         private string configFileName;
-        private List<LocalConfiguration> localConfigurations;
+        private List<LocalConfiguration> localConfigurations = new List<LocalConfiguration>();
         #endregion Fields
 
         #region Properties
@@ -30,7 +30,7 @@ namespace Telbebex.Framework.RTDServer
         {
             get
             {
-                string connectionStringTemplate = "Data Source=" + this.GetLocalConfiguration(ConfigurationKeyBase.Server).ToString()
+                string connectionStringTemplate = "Data Source=" + this.GetLocalConfiguration(ConfigurationKeyBase.Server)?.ToString()
                     + ";Initial Catalog=" + this.GetLocalConfiguration(ConfigurationKeyBase.Catalog)?.ToString()
                     + ";Persist Security Info=True;User ID=" + this.GetLocalConfiguration(ConfigurationKeyBase.UserName)?.ToString()
                     + ";Password=" + Cryptography.Decrypt((string)this.GetLocalConfiguration(ConfigurationKeyBase.Password))

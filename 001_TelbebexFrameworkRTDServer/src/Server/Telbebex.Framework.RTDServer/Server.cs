@@ -118,6 +118,10 @@ namespace Telbebex.Framework.RTDServer
                             {
                                 interval = interval * 1000;
                             }
+                            else
+                            {
+                                interval = Server.DefaultUpdatePeriod;
+                            }
                             StartTimer(interval);
                             retVal = string.Format("The timer is activated with refresh period {0}s.", (interval / 1000).ToString());
                             break;
