@@ -52,7 +52,7 @@ namespace Telbebex.Tests.OnlineServices
             var remaining = await Client.Read<RemainingCountsDTO>(Subscriptions.GetSubscriptionActionLogsCountOfUserV1(Upload, email));
             Assert.Equal(("Стандарт", 1), (remaining.SubscriptionPlanName, remaining.Count));
             Assert.Equal(plan, (await Client.Read<SubscriptionDTO>(Subscriptions.GetUser(Program, email))).SubscriptionPlanId);
-            Assert.Single((await Client.Read<UserSubscriptionsDTO>(Subscriptions.GetAllSubscriptions(Program, "invoicepro", "1.0", email))).SubscriptionPlans);
+            Assert.Single((await Client.Read<UserSubscriptionsDTO>(Subscriptions.GetAllSubscriptions(Program, "invoicepro", "1.0 build #12", email))).SubscriptionPlans);
         }
 
         [Fact]

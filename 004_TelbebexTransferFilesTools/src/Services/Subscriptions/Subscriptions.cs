@@ -184,7 +184,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Subscriptions
             var client = new HttpClient(clientHandler);
             client.BaseAddress = new Uri($"{ConnectionConsts.SubscriptionsIPAddress}api/Subscriptions/");
 
-            var response = await client.GetAsync($"allSubscriptions?productId={productId}&productIdentifier={WebUtility.UrlEncode(productIdentifier)}&productVersion={productVersion}&email={WebUtility.UrlEncode(email)}");
+            var response = await client.GetAsync($"allSubscriptions?productId={productId}&productIdentifier={WebUtility.UrlEncode(productIdentifier)}&productVersion={WebUtility.UrlEncode(productVersion)}&email={WebUtility.UrlEncode(email)}");
 
             return response;
         }
