@@ -47,18 +47,18 @@ namespace Telbebex.Framework.RTDServer
 
         public Array RefreshData(ref int TopicCount)
         {
-            Array Parents = Array.CreateInstance(typeof(Object), 2, cells.Count);
+            Array data = Array.CreateInstance(typeof(Object), 2, cells.Count);
 
             int i = 0;
             foreach (CellData cd in cells.Values)
             {
-                Parents.SetValue(cd.TopicID, 0, i);
-                Parents.SetValue(ExecuteCommand(cd.Parameters), 1, i);
+                data.SetValue(cd.TopicID, 0, i);
+                data.SetValue(ExecuteCommand(cd.Parameters), 1, i);
                 i++;
             }
             TopicCount = cells.Count;
 
-            return Parents;
+            return data;
         }
 
         public int ServerStart(IRTDUpdateEvent CallbackObject)
