@@ -30,12 +30,11 @@ namespace Telbebex.Framework.RTDServer
         {
             get
             {
-                string connectionStringTemplate = "Data Source=" + this.GetLocalConfiguration(ConfigurationKeyBase.Server)?.ToString()
+                return "Data Source=" + this.GetLocalConfiguration(ConfigurationKeyBase.Server)?.ToString()
                     + ";Initial Catalog=" + this.GetLocalConfiguration(ConfigurationKeyBase.Catalog)?.ToString()
                     + ";Persist Security Info=True;User ID=" + this.GetLocalConfiguration(ConfigurationKeyBase.UserName)?.ToString()
                     + ";Password=" + Cryptography.Decrypt((string)this.GetLocalConfiguration(ConfigurationKeyBase.Password))
                     + ";MultipleActiveResultSets=true;";
-                return connectionStringTemplate;
             }
         }
         #endregion Properties
