@@ -213,14 +213,14 @@ namespace Telbebex.Framework.DataExchange.Services
         /// <summary>
         /// Exports <see cref="DataTable"/> to excell.
         /// </summary>
-        /// <param name="еxportMethod">The export method.</param>
-        protected virtual async Task ExportWithExceptionHandler(Action еxportMethod)
+        /// <param name="exportMethod">The export method.</param>
+        protected virtual async Task ExportWithExceptionHandler(Action exportMethod)
         {
             try
             {
                 this.engine = null;
                 this.wbk = null;
-                await this.container.Resolve<IDispatcherThreadService>().InvokeAsync(еxportMethod);
+                await this.container.Resolve<IDispatcherThreadService>().InvokeAsync(exportMethod);
             }
             catch (Exception)
             {
