@@ -123,7 +123,6 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
 
             object columnValue = row[column.Name];
             decimal decimalValue;
-            var columnType = column.Type;
 
             if (!decimal.TryParse(columnValue.ToString(), out decimalValue))
             {
