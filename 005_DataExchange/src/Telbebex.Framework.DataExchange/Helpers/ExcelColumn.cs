@@ -51,7 +51,7 @@ namespace Telbebex.Framework.DataExchange.Helpers
         internal ExcelExportColumnType Type { get; set; }
 
         /// <summary>
-        /// Gets or sets a value indicating whether the colum is summarizable.
+        /// Gets or sets a value indicating whether the column is summarizable.
         /// </summary>
         internal bool IsSummarizable { get; set; }
 

@@ -45,7 +45,7 @@ namespace Telbebex.Framework.DataExchange.Services
         /// <summary>
         /// Exports the data to excel.
         /// </summary>
-        /// <param name="dataTable">The data tablle.</param>
+        /// <param name="dataTable">The data table.</param>
         public void ExecuteExcelExport(DataTable dataTable)
         {
             var exportLocation = this.GetFileLocation();
@@ -96,9 +96,9 @@ namespace Telbebex.Framework.DataExchange.Services
         }
 
         /// <summary>
-        /// Exports the <see cref="DataTable"/> to excell.
+        /// Exports the <see cref="DataTable"/> to excel.
         /// </summary>
-        /// <param name="dataTables">The excell <see cref="DataTable"/>s.</param>
+        /// <param name="dataTables">The excel <see cref="DataTable"/>s.</param>
         public void ExecuteExcelExport(IEnumerable<DataTable> dataTables)
         {
             var exportLocation = this.GetFileLocation();
@@ -143,7 +143,7 @@ namespace Telbebex.Framework.DataExchange.Services
         /// <summary>
         /// Executes the excel export.
         /// </summary>
-        /// <param name="dataTable">The excell <see cref="DataTable"/>s.</param>
+        /// <param name="dataTable">The excel <see cref="DataTable"/>s.</param>
         /// <param name="fileLocation">The file location.</param>
         protected virtual void ExecuteExport(DataTable dataTable, string fileLocation)
         {
@@ -175,7 +175,7 @@ namespace Telbebex.Framework.DataExchange.Services
         /// <summary>
         /// Executes the excel export.
         /// </summary>
-        /// <param name="dataTables">The excell <see cref="DataTable"/>s.</param>
+        /// <param name="dataTables">The excel <see cref="DataTable"/>s.</param>
         /// <param name="fileLocation">The file location.</param>
         protected virtual void ExecuteExport(IEnumerable<DataTable> dataTables, string fileLocation)
         {
@@ -211,7 +211,7 @@ namespace Telbebex.Framework.DataExchange.Services
         }
 
         /// <summary>
-        /// Exports <see cref="DataTable"/> to excell.
+        /// Exports <see cref="DataTable"/> to excel.
         /// </summary>
         /// <param name="exportMethod">The export method.</param>
         protected virtual async Task ExportWithExceptionHandler(Action exportMethod)

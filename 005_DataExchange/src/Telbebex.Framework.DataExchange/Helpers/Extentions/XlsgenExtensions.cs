@@ -11,7 +11,7 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
     using Interop.xlsgen;
 
     /// <summary>
-    /// Provides exentions for filling Excell.
+    /// Provides extensions for filling Excel.
     /// </summary>
     internal static class XlsgenExtensions
     {
@@ -19,13 +19,13 @@ namespace Telbebex.Framework.DataExchange.Helpers.Extentions
         private const string DATETIMEFORMAT = "DD/MM/YYYY";
 
         /// <summary>
-        /// Fill excell with given <see cref="DataTable"/>.
+        /// Fill Excel with given <see cref="DataTable"/>.
         /// </summary>
         /// <param name="sheet">The export sheet.</param>
         /// <param name="dataTable">The data table with data to export.</param>
         /// <param name="fromRow">From row number.</param>
         /// <param name="fromColumn">From column number.</param>
-        /// <param name="formatedColumns">The formated column info.</param>
+        /// <param name="formatedColumns">The formatted column info.</param>
         /// <param name="reuseStyle">Whether to reuse the current cell style or a new one has to be generated.</param>
         /// <returns>A <see cref="ExcelExportInfo"/> value.</returns>
         internal static ExcelExportInfo FillTable(this IXlsWorksheet sheet, DataTable dataTable, int fromRow, int fromColumn, IList<ExcelExportColumn> formatedColumns, bool reuseStyle = false)
