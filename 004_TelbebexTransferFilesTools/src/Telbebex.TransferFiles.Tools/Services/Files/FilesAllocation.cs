@@ -23,10 +23,10 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
         }
 
         /// <summary>
-        /// Send full xml tundle
+        /// Send full xml bundle
         /// </summary>
         /// <param name="email">Company email</param>
-        /// <param name="documents">Xml body that represents a part of part of a tundle, containing base64-encoded strings of dataFiles</param>
+        /// <param name="documents">Xml body that represents a part of a bundle, containing base64-encoded strings of dataFiles</param>
         public static async Task<HttpResponseMessage> AddXML(string email, string documents, string companyEIK, string companyName = "")
         {
             var client = new HttpClient(clientHandler);
@@ -49,10 +49,10 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
         }
 
         /// <summary>
-        /// Send full json tundle
+        /// Send full json bundle
         /// </summary>
         /// <param name="email">Company email</param>
-        /// <param name="documents">Json body that represents a part of part of a tundle, containing base64-encoded strings of dataFiles</param>
+        /// <param name="documents">Json body that represents a part of a bundle, containing base64-encoded strings of dataFiles</param>
         public static async Task<HttpResponseMessage> AddJSON(string email, string documents, string companyEIK)
         {
             var client = new HttpClient(clientHandler);
@@ -74,7 +74,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Files
         }
 
         /// <summary>
-        /// Send full Excel tundle
+        /// Send full Excel bundle
         /// </summary>
         /// <param name="email">Company email</param>
         /// <param name="content">Content of excel file containing dataFiles</param>
