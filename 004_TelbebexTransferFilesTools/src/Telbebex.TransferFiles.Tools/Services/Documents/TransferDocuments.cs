@@ -34,7 +34,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         /// <summary>
         /// Добавя XML документи към FileTransfer.Api
         /// </summary>
-        /// <param name="email">username na потребителя за authorization</param>
+        /// <param name="email">username на потребителя за authorization</param>
         /// <param name="password">password на потребителя за authorization</param>
         /// <param name="documents">XML файлове</param>
         /// <param name="companyEIK">bulstat на фирмата за която се отнасят XML документите</param>
@@ -91,7 +91,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         /// <summary>
         /// Изтегля леки XML документи от FileTransfer.BAPI
         /// </summary>
-        /// <param name="filter">TransferDocumetnsFilter</param>
+        /// <param name="filter">TransferDocumentsFilter</param>
         /// <returns>Леките XML документи като string в http body</returns>
         public static async Task<HttpResponseMessage> GetAllLightTransferDocuments(TransferDocumentsFilter filter)
         {
@@ -110,7 +110,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         /// <summary>
         /// Изтегля леки XML документи от FileTransfer.BAPI при филтър
         /// </summary>
-        /// <param name="filter">TransferDocumetnsFilter</param>
+        /// <param name="filter">TransferDocumentsFilter</param>
         /// <returns>Леките XML документи като string в http body</returns>
         public static async Task<HttpResponseMessage> GetLightTransferDocuments(TransferDocumentsFilter filter)
         {
@@ -129,7 +129,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         /// <summary>
         /// Изтегля пълни XML документи от FileTransfer.BAPI
         /// </summary>
-        /// <param name="filter">TransferDocumetnsFilter</param>
+        /// <param name="filter">TransferDocumentsFilter</param>
         /// <returns>Пълните XML документи като string в http body</returns>
         public static async Task<HttpResponseMessage> GetAllTransferDocuments(TransferDocumentsFilter filter)
         {
@@ -168,7 +168,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
         /// <summary>
         /// Добавя XML документи към FileTransfer.Api
         /// </summary>
-        /// <param name="email">username na потребителя за authorization</param>
+        /// <param name="email">username на потребителя за authorization</param>
         /// <param name="documents">XML файлове</param>
         /// <param name="companyEIK">bulstat на фирмата за която се отнасят XML документите</param>
         /// <param name="companyName">Наименованието на фирмата за която се отнасят XML документите</param>

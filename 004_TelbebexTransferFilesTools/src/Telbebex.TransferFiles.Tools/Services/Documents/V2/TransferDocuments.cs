@@ -65,7 +65,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents.V2
         /// <summary>
         /// Изтегля леки XML документи от FileTransfer.BAPI
         /// </summary>
-        /// <param name="filter">TransferDocumetnsFilter</param>
+        /// <param name="filter">TransferDocumentsFilter</param>
         /// <returns>Леките XML документи като string в http body</returns>
         public static async Task<HttpResponseMessage> GetAllLightTransferDocuments(this HttpClient client, TransferDocumentsFilter filter)
         {
@@ -78,7 +78,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents.V2
         /// <summary>
         /// Изтегля пълни XML документи от FileTransfer.BAPI
         /// </summary>
-        /// <param name="filter">TransferDocumetnsFilter</param>
+        /// <param name="filter">TransferDocumentsFilter</param>
         /// <returns>Пълните XML документи като string в http body</returns>
         public static async Task<HttpResponseMessage> GetAllTransferDocuments(this HttpClient client, TransferDocumentsFilter filter)
         {
