@@ -254,7 +254,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             var response = await Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(companyId.ToString())));
+            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(companyId)));
 
             var request = new HttpRequestMessage
             {
@@ -322,7 +322,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Documents
 
             var response = await Companies.GetCompanyId(email, companyEIK);
             var companyId = await response.Content.ReadAsStringAsync();
-            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(companyId.ToString())));
+            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(companyId)));
 
             var request = new HttpRequestMessage
             {

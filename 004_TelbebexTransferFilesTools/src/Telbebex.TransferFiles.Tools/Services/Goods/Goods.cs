@@ -60,7 +60,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
                 string companyId = await response.Content.ReadAsStringAsync();
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email)));
                 client.DefaultRequestHeaders.Add("CompanyEIK", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyEIK)));
-                client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId.ToString())));
+                client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId)));
                 client.DefaultRequestHeaders.Add("CompanyName", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyName)));
 
                 HttpResponseMessage responseMessage = await client.PostAsync(ConnectionConsts.TransferFilesIPAddress + "api/goods/xml", content);
@@ -89,7 +89,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             string companyId = await response.Content.ReadAsStringAsync();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email)));
-            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId.ToString())));
+            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId)));
 
             var request = new HttpRequestMessage()
             {
@@ -164,7 +164,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email)));
             var response = await Companies.Companies.GetCompanyId(email, companyEIK);
             string companyId = await response.Content.ReadAsStringAsync();
-            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId.ToString())));
+            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId)));
 
             var request = new HttpRequestMessage()
             {

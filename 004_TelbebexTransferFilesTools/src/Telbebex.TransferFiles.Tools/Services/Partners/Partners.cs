@@ -194,7 +194,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
             var companyId = await response.Content.ReadAsStringAsync();
 
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email)));
-            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId.ToString())));
+            client.DefaultRequestHeaders.Add("CompanyId", Convert.ToBase64String(Encoding.UTF8.GetBytes(companyId)));
 
             using (var request = new HttpRequestMessage
             {
