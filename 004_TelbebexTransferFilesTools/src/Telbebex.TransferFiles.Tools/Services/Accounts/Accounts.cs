@@ -42,15 +42,15 @@ public class Accounts
     {
         TransferData transferData = new TransferData() { Accounts = accounts.ToArray() };
 
-        using (var stringWriter = new MemoryStream())
+        using (var memoryStream = new MemoryStream())
         {
-            using (var textWriter = new StreamWriter(stringWriter, new UTF8Encoding(false)))
+            using (var textWriter = new StreamWriter(memoryStream, new UTF8Encoding(false)))
             {
                 var xmlSerializer = new XmlSerializer(typeof(TransferData));
 
                 xmlSerializer.Serialize(textWriter, transferData);
 
-                return Encoding.UTF8.GetString(stringWriter.ToArray());
+                return Encoding.UTF8.GetString(memoryStream.ToArray());
             }
         }
     }

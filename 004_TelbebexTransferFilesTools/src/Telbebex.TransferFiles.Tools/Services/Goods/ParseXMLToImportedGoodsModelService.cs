@@ -12,9 +12,9 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
     {
         public TransferData DeserializeObject(string xml)
         {
-            XmlSerializer formatter1 = new XmlSerializer(typeof(TransferData));
+            XmlSerializer formatter = new XmlSerializer(typeof(TransferData));
             StringReader reader = new StringReader(xml);
-            TransferData goods = (TransferData)formatter1.Deserialize(reader);
+            TransferData goods = (TransferData)formatter.Deserialize(reader);
             return goods;
         }
 

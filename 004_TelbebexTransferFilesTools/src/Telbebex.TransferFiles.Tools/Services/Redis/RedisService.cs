@@ -159,8 +159,8 @@ namespace Telbebex.TransferFiles.Tools.Services.Redis
 
         public bool Any()
         {
-            var parnterKeysJSON = _db.StringGet(_redisKeyAllPrefix);
-            return !parnterKeysJSON.IsNullOrEmpty;
+            var idsJson = _db.StringGet(_redisKeyAllPrefix);
+            return !idsJson.IsNullOrEmpty;
         }
 
         public T GetByKey(string id)
