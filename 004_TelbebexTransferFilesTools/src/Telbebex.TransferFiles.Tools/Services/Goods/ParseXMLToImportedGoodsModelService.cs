@@ -14,8 +14,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
         {
             XmlSerializer formatter = new XmlSerializer(typeof(TransferData));
             StringReader reader = new StringReader(xml);
-            TransferData goods = (TransferData)formatter.Deserialize(reader);
-            return goods;
+            return (TransferData)formatter.Deserialize(reader);
         }
 
         public string SerializeObject(List<ServiceGood> goods)

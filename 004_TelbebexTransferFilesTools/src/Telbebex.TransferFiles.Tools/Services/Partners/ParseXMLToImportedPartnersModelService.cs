@@ -13,8 +13,7 @@ namespace Telbebex.TransferFiles.Tools.Services.Partners
         {
             XmlSerializer serializer = new (typeof(TransferData));
             StringReader reader = new(xml);
-            var partners = (TransferData)serializer.Deserialize(reader);
-            return partners;
+            return (TransferData)serializer.Deserialize(reader);
         }
 
         public string SerializeObject(List<ServicePartner> partners)
