@@ -12,10 +12,9 @@ namespace Telbebex.TransferFiles.Tools.Services.Goods
     {
         public TransferData DeserializeObject(string xml)
         {
-            XmlSerializer formatter1 = new XmlSerializer(typeof(TransferData));
+            XmlSerializer formatter = new XmlSerializer(typeof(TransferData));
             StringReader reader = new StringReader(xml);
-            TransferData goods = (TransferData)formatter1.Deserialize(reader);
-            return goods;
+            return (TransferData)formatter.Deserialize(reader);
         }
 
         public string SerializeObject(List<ServiceGood> goods)
