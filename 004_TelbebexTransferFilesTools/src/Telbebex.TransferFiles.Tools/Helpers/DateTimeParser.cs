@@ -14,7 +14,7 @@ namespace Telbebex.TransferFiles.Tools.Helpers
             if (!string.IsNullOrEmpty(date))
             {
                 DateTime dt;
-                if (DateTime.TryParseExact(date.ToString(), DateTimeFormat,
+                if (DateTime.TryParseExact(date, DateTimeFormat,
                     CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
                     return dt;
             }
@@ -32,7 +32,7 @@ namespace Telbebex.TransferFiles.Tools.Helpers
             if (!string.IsNullOrEmpty(date))
             {
                 DateTime dt;
-                if (DateTime.TryParseExact(date.ToString(), DateFormat,
+                if (DateTime.TryParseExact(date, DateFormat,
                     CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
                     return dt;
             }

@@ -24,7 +24,7 @@ namespace Telbebex.TransferFiles.Tools.Helpers.CustomAttributes
                     DateTimeStyles.AdjustToUniversal, out _))
                 {
 
-                    validationContext.ObjectType.GetProperty(validationContext.DisplayName).SetValue(validationContext.ObjectInstance, formatedDate.ToString());
+                    validationContext.ObjectType.GetProperty(validationContext.DisplayName).SetValue(validationContext.ObjectInstance, formatedDate);
 
                     return ValidationResult.Success;
                 }
