@@ -28,7 +28,7 @@ namespace Telbebex.TransferFiles.Tools.Models.Iris
         [JsonProperty("debtorName")]
         public string DebtorName { get; set; }
         [JsonProperty("entryReference")]
-        public string ЕntryReference { get; set; }
+        public string EntryReference { get; set; }
         [JsonProperty("remittanceInformationUnstructured")]
         public string RemittanceInformationUnstructured { get; set; }
         [JsonProperty("transactionAmount")]
