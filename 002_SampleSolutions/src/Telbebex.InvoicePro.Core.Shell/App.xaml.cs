@@ -6,11 +6,10 @@ using Telbebex.Framework.Core.Interfaces.DatabaseServices;
 using Telbebex.Framework.Core.Interfaces.Services;
 using Telbebex.Framework.Core.Services;
 using Telbebex.InvoicePro.Core.Interfaces.Services;
-using Telbebex.InvoicePro.Core.Shell;
 using Telbebex.InvoicePro.Core.Shell.Services;
 using Unity;
 
-namespace ResourcesInCode
+namespace Telbebex.InvoicePro.Core.Shell
 {
     /// <summary>
     /// Interaction logic for App.xaml
