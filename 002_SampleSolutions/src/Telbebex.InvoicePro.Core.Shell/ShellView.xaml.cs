@@ -22,7 +22,7 @@ namespace Telbebex.InvoicePro.Core.Shell
     {
         private IUnityContainer container;
 
-        public ShellView(IUnityContainer container, string x)
+        public ShellView(IUnityContainer container, string productPersistancePath)
         {
             var productService = container.Resolve<IProductIdentifiers>();
             InitializeComponent();
@@ -45,8 +45,8 @@ namespace Telbebex.InvoicePro.Core.Shell
             {
                 if (task.Result == true)
                 {
-                    var updaterService = container.Resolve<IMainMenuManagerService>();
-                    updaterService.GetItem("mnuHelpUpdateChecker").Command.Execute(null);
+                    var mainMenuManagerService = container.Resolve<IMainMenuManagerService>();
+                    mainMenuManagerService.GetItem("mnuHelpUpdateChecker").Command.Execute(null);
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
