@@ -121,7 +121,7 @@ namespace Telbebex.InvoicePro.Core.Shell
                 ((IDisposable)progressReporter).Dispose();
                 programShell.Activate();
 
-                // specificly overriden by the consumer
+                // specifically overridden by the consumer
                 OnUserLogin();
 
                 programShell.IsEnabled = true;

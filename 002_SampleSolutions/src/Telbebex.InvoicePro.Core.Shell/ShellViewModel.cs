@@ -184,7 +184,7 @@ namespace Telbebex.InvoicePro.Core.Shell
         /// <summary>
         /// Gets or sets a value indicating whether workspace region is enabled.
         /// <remarks>
-        /// The workspace shall be disabled when a process+ should block the user to chnage workspace.
+        /// The workspace shall be disabled when a process should block the user to change workspace.
         /// </remarks>
         /// </summary>
         public bool WorkspaceEnabled
